@@ -1,0 +1,14 @@
+using System;
+using UnityEngine;
+
+public class CountObstacles : MonoBehaviour {
+
+    public Action ObstaclePassed;
+
+    void OnTriggerEnter(Collider enteredCollider)
+	{
+        Obstacle o = enteredCollider.GetComponent<Obstacle>();
+        if (o != null && o.type == ObstacleType.Killer && ObstaclePassed != null)
+            ObstaclePassed();
+	}
+}

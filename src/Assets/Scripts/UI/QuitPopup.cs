@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class QuitPopup : MonoBehaviour {
+
+	public void Exit()
+	{
+		Application.Quit();
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class UIClick : MonoBehaviour {
+	
+	public void SoundClick()
+	{
+		UIAudio.Instance.PlayClick();
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class WorldLoadedNotify : MonoBehaviour 
+{
+	void Awake ()
+	{
+		Singleton<MusicSource>.Instance.WorldLoaded();
+	}
+}
