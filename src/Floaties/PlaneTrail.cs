@@ -100,7 +100,7 @@ public class PlaneTrail : MonoBehaviour {
 
 	void OnItemCollected(CollectedItemEvent e)
 	{
-		if (e.collectedItem == CollectType.Glow)
+		if (e.collectedItem == ItemType.Expander)
 		{
 			if (e.collectedColour == ItemColour.Blue && myColour == PlayerColour.Blue)
 			{
@@ -118,7 +118,7 @@ public class PlaneTrail : MonoBehaviour {
 			{
 				StartCoroutine(Colorize(colourYellow));
 			}
-			else if (e.collectedColour == ItemColour.Combo)
+			else if (e.collectedColour == ItemColour.Rainbow)
 			{
 				if (myColour == PlayerColour.Blue)
 				{

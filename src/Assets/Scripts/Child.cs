@@ -26,7 +26,7 @@ public class Child : PoolableObject {
         {
             switch(o.type)
             {
-                case ObstacleType.Killer:
+                case ObstacleType.Obstacle:
                     if (colour != o.colour)
                         Remove();
                     break;

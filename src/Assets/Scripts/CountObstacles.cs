@@ -8,7 +8,7 @@ public class CountObstacles : MonoBehaviour {
     void OnTriggerEnter(Collider enteredCollider)
 	{
         Obstacle o = enteredCollider.GetComponent<Obstacle>();
-        if (o != null && o.type == ObstacleType.Killer && ObstaclePassed != null)
+        if (o != null && o.type == ObstacleType.Obstacle && ObstaclePassed != null)
             ObstaclePassed();
 	}
 }

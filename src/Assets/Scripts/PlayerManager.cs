@@ -127,7 +127,7 @@ public partial class PlayerManager : MonoBehaviour
         rb = GetComponent<Rigidbody>();
 
         //Ability only available in classic mode
-        if (Config.mode == Config.GameMode.classic)
+        if (Config.mode == GameDomain.Singleplayer)
         {
             GetAbility();
         }
@@ -140,7 +140,7 @@ public partial class PlayerManager : MonoBehaviour
 
         if (characterLevel > 0)
         {
-            AbilityCategory ability = MainController.instance.currentCharacter.AbilityID;
+            int ability = MainController.instance.currentCharacter.AbilityID;
             AbilityDescription abilityDescription = Singleton<RPGManager>.Instance.GetAbility(ability, characterLevel - 1);
 
             switch (abilityDescription.category)
@@ -179,7 +179,7 @@ public partial class PlayerManager : MonoBehaviour
                     break;
                 case AbilityCategory.everythingRainbow:
                     ItemChanger IChanger = gameObject.AddComponent<ItemChanger>();
-                    IChanger.changesItemTo = ItemType.Expander;
+                    IChanger.changesItemTo = ItemType.Rainbow;
                     IChanger.triggerCount = (int) abilityDescription.triggerAmount;
                     IChanger.duration = (int) abilityDescription.duration;
                     break;

@@ -63,8 +63,8 @@ public class CollectibleSpawner : MonoBehaviour
             }
             else probabilityPowerup = 0;
 
-            if(Config.mode != GameDomain.Play) probabilityPowerup = 0;
-            if(Config.mode != GameDomain.Play && Config.mode != GameDomain.MiniGame)probabilityDebuff = 0;
+            if(Config.mode != GameDomain.Singleplayer) probabilityPowerup = 0;
+            if(Config.mode != GameDomain.Singleplayer)probabilityDebuff = 0;
 
             itemTypeProbabilities.Add(new KeyValuePair<int, ItemType>(probabilityCoin, ItemType.Coin));
             itemTypeProbabilities.Add(new KeyValuePair<int, ItemType>(probabilityDebuff, ItemType.Debuff));

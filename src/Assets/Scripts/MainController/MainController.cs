@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.Assertions;
 using System.Collections.Generic;
 
 public class MainController : MonoBehaviour {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Floaties.Events;
 using UnityEngine;
-using UnityEngine.Serialization;
 
 /// <summary>
 /// Manager responsible for assigning and trigger fulfilment of quests
@@ -295,7 +294,7 @@ public class QuestManager : Singleton<QuestManager>
                 counter++;
                 panel.UpdateAmount(counter);
             }
-            else if (quest.task == QuestTask.CollectItems && e.collectedItem == ItemType.Item)
+            else if (quest.task == QuestTask.CollectItems && e.collectedItem == ItemType.Expander)
             {
                 if (quest.questRelatedItemColour == ItemColour.Undefined)
                 {

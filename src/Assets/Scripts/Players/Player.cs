@@ -96,7 +96,7 @@ public class Player : MonoBehaviour
             {
                 switch (o.type)
                 {
-                    case ObstacleType.Killer:
+                    case ObstacleType.Obstacle:
                         if (colour != o.colour)
                         {
                             audioDeath.Play();

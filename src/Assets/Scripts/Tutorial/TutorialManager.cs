@@ -83,7 +83,7 @@ public class TutorialManager : Singleton<TutorialManager>
     {
         if (GetTag(other.transform).Contains("Obstacle"))
         {
-            if (GetObstacleComponentUpwards(other.transform).type == ObstacleType.Corruptor && !aboutObstaclesShown)
+            if (GetObstacleComponentUpwards(other.transform).type == ObstacleType.Obstacle && !aboutObstaclesShown)
             {
                 aboutObstaclesShown = true;
                 tutorialStage = TutorialStage.Obstacles;

@@ -16,6 +16,7 @@ public class ExperienceBar : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
+		expAdded = FindObjectOfType<PlayerManager>().Score; // the run's score becomes experience
 		collectedItem.sprite =  Resources.Load<Sprite>("ImageCollectibles/" + MainController.instance.currentCharacter.CollectedItem );	
 		exp = Singleton<DataManager>.Instance.getCharactersData(MainController.instance.currentCharacter.ID).exp;
 		level = Singleton<DataManager>.Instance.getCharactersData(MainController.instance.currentCharacter.ID).level;

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using Floaties.Events;
-using MapGeneration;
 
 public class CharacterMultiplayerUI : MonoBehaviour {
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.Purchasing.Security;
 
 public static class AudioSourceExtension {
 

@@ -1,0 +1,175 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Host
+{
+    // Plays Unity's part: sets the folders, registers the scenes and prefabs, runs frames and typed commands.
+    public static class Game
+    {
+        public const string CharacterList = "Characters";
+        static readonly string[] Worlds = { "Land1Forest", "Land2Airfield", "Land3Desert", "Land4Ocean", "Land5Arctic", "Land6City", "Land7Mountains", "Land8Space", "Land9England" };
+        static bool quit;
+
+        public static bool Ended { get { return quit || Engine.QuitRequested; } }
+
+        public static void Boot(string dataDir)
+        {
+            Unload();
+            Engine.Reset();
+            // The game's statics, as a new process holds them.
+            Config.mode = GameDomain.NotSet;
+            SceneTransitions.initial = true;
+            SceneQueue.toBeLoaded.Clear();
+            MainController.instance = null;
+            typeof(LocalizationManager).GetField("current", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            GameOverMenuItems.gamesPlayed = 0;
+            quit = false;
+            Ui.Mixer = new UnityEngine.Audio.AudioMixer();
+
+            Directory.CreateDirectory(dataDir);
+            Application.persistentDataPath = Path.GetFullPath(dataDir);
+            Engine.ResourcesFolder = FindResources();
+
+            Engine.RegisterScene("Splash", Scenes.Splash);
+            Engine.RegisterScene("MainScene", Scenes.MainScene);
+            Engine.RegisterScene("Game", Scenes.Game);
+            Engine.RegisterScene("GameTutorial", Scenes.GameTutorial);
+            Engine.RegisterScene("GameMultiplayer", Scenes.GameMultiplayer);
+            Engine.RegisterScene("CharacterSelectionNew", Scenes.CharacterSelectionNew);
+            Engine.RegisterScene("CharacterSelectionMultiplayer", Scenes.CharacterSelectionMultiplayer);
+            Engine.RegisterScene("LotteryCharacter", Scenes.LotteryCharacter);
+            Engine.RegisterScene("LotteryCoins", Scenes.LotteryCoins);
+            var worlds = CSVReader.Read(Resources.Load<TextAsset>(CharacterList)).Select(row => (string)row["environment"]).Distinct();
+            foreach (string world in worlds)
+                Engine.RegisterScene(world, () => Scenes.World(world));
+            Prefabs.Register();
+
+            SceneManager.LoadScene("Splash");
+            Frames(3);
+        }
+
+        // The data files: copied beside the program by src/Floaties.csproj, else found in the checkout.
+        static string FindResources()
+        {
+            for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+                foreach (string path in new[] { "Resources", "Assets/Resources", "src/Assets/Resources" })
+                    if (Directory.Exists(Path.Combine(dir.FullName, path)))
+                        return Path.Combine(dir.FullName, path);
+            throw new DirectoryNotFoundException("src/Assets/Resources");
+        }
+
+        static void Frames(int n)
+        {
+            for (int i = 0; i < n && !Engine.QuitRequested; i++)
+                Engine.Frame();
+        }
+
+        public static string Command(string line)
+        {
+            string[] words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0)
+                return "";
+            string result = "";
+            int frames = 1;
+            switch (words[0])
+            {
+                case "wait":
+                    frames = Math.Max(1, (int)Math.Ceiling(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture) / Engine.Step));
+                    break;
+                case "frames":
+                    frames = Math.Max(1, int.Parse(words[1]));
+                    break;
+                case "hold":
+                    var position = words.Length > 2
+                        ? new Vector3(float.Parse(words[1]), float.Parse(words[2]), 0)
+                        : new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+                    Input.SetMousePosition(position);
+                    Input.SetMouseButton(0, true);
+                    Input.SetTouches(new Touch { fingerId = 0, position = position, phase = TouchPhase.Began });
+                    Engine.Frame();
+                    Input.SetTouches(new Touch { fingerId = 0, position = position, phase = TouchPhase.Stationary });
+                    return "";
+                case "release":
+                    Input.SetMouseButton(0, false);
+                    Input.SetTouches();
+                    break;
+                case "key":
+                    bool down = words.Length < 3 || words[2] == "down";
+                    KeyCode key;
+                    if (Enum.TryParse(words[1], out key))
+                        Input.SetKey(key, down);
+                    else
+                        Input.SetButton(words[1], down);
+                    break;
+                case "click":
+                    var button = Active<Button>().FirstOrDefault(b => b.name == words[1] && b.interactable);
+                    if (button == null)
+                        return "no active button " + words[1];
+                    button.onClick.Invoke();
+                    break;
+                case "toggle":
+                    var toggle = Active<Toggle>().FirstOrDefault(t => t.name == words[1]);
+                    if (toggle == null)
+                        return "no active toggle " + words[1];
+                    toggle.isOn = words.Length < 3 || words[2] == "on";
+                    break;
+                case "pause":
+                    Engine.ApplicationPause(true);
+                    break;
+                case "resume":
+                    Engine.ApplicationPause(false);
+                    break;
+                case "show":
+                    return Show();
+                case "quit":
+                    Quit();
+                    return "bye";
+                default:
+                    return "unknown command: " + words[0];
+            }
+            Frames(frames);
+            return result;
+        }
+
+        static IEnumerable<T> Active<T>() where T : Behaviour
+        {
+            return UnityEngine.Object.FindObjectsOfType<T>().Where(c => c.isActiveAndEnabled);
+        }
+
+        static string Show()
+        {
+            var text = new StringBuilder();
+            var scenes = Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name);
+            text.AppendLine("scenes: " + string.Join(", ", scenes));
+            foreach (var label in Active<Text>())
+                text.AppendLine(label.name + ": " + label.text);
+            text.AppendLine("buttons: " + string.Join(", ", Active<Button>().Where(b => b.interactable).Select(b => b.name)));
+            text.Append("toggles: " + string.Join(", ", Active<Toggle>().Select(t => t.name + (t.isOn ? " on" : " off"))));
+            return text.ToString();
+        }
+
+        public static void Quit()
+        {
+            if (quit)
+                return;
+            Engine.ApplicationQuit();
+            Unload();
+            quit = true;
+        }
+
+        // Unloads every object, as the end of the process does (OnDisable saves).
+        static void Unload()
+        {
+            foreach (var t in UnityEngine.Object.FindObjectsOfType<Transform>())
+                if (t.parent == null)
+                    UnityEngine.Object.DestroyImmediate(t.gameObject);
+        }
+    }
+}

@@ -1,0 +1,106 @@
+// Part of the plain Unity stand-in: UnityEngine's Input (state the host or a test sets), KeyCode, Touch and Event for OnGUI.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum KeyCode
+	{
+		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
+		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+		UpArrow = 273, DownArrow, RightArrow, LeftArrow,
+		Mouse0 = 323, Mouse1, Mouse2,
+		JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4, JoystickButton5,
+		JoystickButton6, JoystickButton7, JoystickButton8, JoystickButton9
+	}
+
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+	public struct Touch
+	{
+		public int fingerId;
+		public Vector2 position, deltaPosition;
+		public TouchPhase phase;
+		public float deltaTime;
+	}
+
+	public enum EventType { MouseDown = 0, MouseUp = 1, KeyDown = 4, KeyUp = 5, Repaint = 7, Layout = 8 }
+
+	public class Event
+	{
+		public static Event current;
+		public EventType type;
+		public KeyCode keyCode;
+		public bool isKey => type == EventType.KeyDown || type == EventType.KeyUp;
+		public bool isMouse => type == EventType.MouseDown || type == EventType.MouseUp;
+	}
+
+	public static class Input
+	{
+		static HashSet<int> mouse = new HashSet<int>(), mouseDown = new HashSet<int>(), mouseUp = new HashSet<int>();
+		static HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
+		static HashSet<string> buttons = new HashSet<string>(), buttonsDown = new HashSet<string>(), buttonsUp = new HashSet<string>();
+		static Dictionary<string, float> axes = new Dictionary<string, float>();
+		static string[] joysticks = new string[0];
+		static Touch[] touchList = new Touch[0];
+
+		public static Vector3 mousePosition { get; private set; }
+		public static bool GetMouseButton(int button) => mouse.Contains(button);
+		public static bool GetMouseButtonDown(int button) => mouseDown.Contains(button);
+		public static bool GetMouseButtonUp(int button) => mouseUp.Contains(button);
+		public static bool GetKey(KeyCode key) => keys.Contains(key);
+		public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
+		public static bool GetKeyUp(KeyCode key) => keysUp.Contains(key);
+		public static bool GetKey(string name) => keys.Any(k => KeyName(k) == name);
+		public static bool GetKeyDown(string name) => keysDown.Any(k => KeyName(k) == name);
+		public static bool GetKeyUp(string name) => keysUp.Any(k => KeyName(k) == name);
+		public static bool GetButton(string name) => buttons.Contains(name);
+		public static bool GetButtonDown(string name) => buttonsDown.Contains(name);
+		public static bool GetButtonUp(string name) => buttonsUp.Contains(name);
+		public static float GetAxis(string name) => axes.TryGetValue(name, out float v) ? v : 0;
+		public static float GetAxisRaw(string name) => GetAxis(name);
+		public static string[] GetJoystickNames() => (string[])joysticks.Clone();
+		public static int touchCount => touchList.Length;
+		public static Touch GetTouch(int index) => touchList[index];
+		public static Touch[] touches => (Touch[])touchList.Clone();
+		public static bool anyKey => keys.Count > 0 || mouse.Count > 0 || buttons.Count > 0;
+		public static bool anyKeyDown => keysDown.Count > 0 || mouseDown.Count > 0 || buttonsDown.Count > 0;
+
+		static string KeyName(KeyCode k) => k >= KeyCode.Alpha0 && k <= KeyCode.Alpha9 ? ((int)k - 48).ToString() : k.ToString().ToLowerInvariant();
+
+		// setters for the host and tests (not Unity API)
+		public static void SetMouseButton(int button, bool down) => Set(mouse, mouseDown, mouseUp, button, down);
+		public static void SetMousePosition(Vector3 position) => mousePosition = position;
+		public static void SetKey(KeyCode key, bool down) => Set(keys, keysDown, keysUp, key, down);
+		public static void SetButton(string name, bool down) => Set(buttons, buttonsDown, buttonsUp, name, down);
+		public static void SetAxis(string name, float value) => axes[name] = value;
+		public static void SetJoystickNames(params string[] names) => joysticks = names;
+		public static void SetTouches(params Touch[] touches) => touchList = touches;
+
+		static void Set<T>(HashSet<T> held, HashSet<T> down, HashSet<T> up, T item, bool pressed)
+		{
+			if (pressed && held.Add(item)) down.Add(item);
+			if (!pressed && held.Remove(item)) up.Add(item);
+		}
+
+		internal static Event GuiEvent()
+		{
+			if (keysDown.Count > 0) return new Event { type = EventType.KeyDown, keyCode = keysDown.First() };
+			if (mouseDown.Count > 0) return new Event { type = EventType.MouseDown };
+			return new Event { type = EventType.Repaint };
+		}
+
+		internal static void EndFrame()
+		{
+			mouseDown.Clear(); mouseUp.Clear(); keysDown.Clear(); keysUp.Clear(); buttonsDown.Clear(); buttonsUp.Clear();
+		}
+
+		internal static void Reset()
+		{
+			EndFrame();
+			mouse.Clear(); keys.Clear(); buttons.Clear(); axes.Clear();
+			joysticks = new string[0]; touchList = new Touch[0]; mousePosition = Vector3.zero;
+		}
+	}
+}

@@ -1,0 +1,106 @@
+// Part of the plain Unity stand-in: Unity UI (UnityEngine.UI) and its event system (UnityEngine.EventSystems).
+using System.Collections.Generic;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine
+{
+	public sealed class Canvas : Behaviour
+	{
+		public Camera worldCamera;
+		public float planeDistance = 100;
+	}
+
+	public sealed class CanvasGroup : Behaviour
+	{
+		public float alpha = 1;
+		public bool interactable = true;
+	}
+}
+
+namespace UnityEngine.UI
+{
+	[RequireComponent(typeof(RectTransform))]
+	public abstract class Graphic : UIBehaviour
+	{
+		public Color color = Color.white;
+		public RectTransform rectTransform => transform as RectTransform;
+	}
+
+	public class Text : Graphic
+	{
+		public string text = "";
+	}
+
+	public class Image : Graphic
+	{
+		public Sprite sprite;
+		public float fillAmount = 1;
+	}
+
+	public class Selectable : UIBehaviour
+	{
+		public bool interactable = true;
+	}
+
+	public class Button : Selectable
+	{
+		[System.Serializable] public class ButtonClickedEvent : UnityEvent { }
+		public ButtonClickedEvent onClick = new ButtonClickedEvent();
+	}
+
+	public class Toggle : Selectable
+	{
+		[System.Serializable] public class ToggleEvent : UnityEvent<bool> { }
+		public ToggleEvent onValueChanged = new ToggleEvent();
+		[SerializeField] bool on;
+
+		public bool isOn
+		{
+			get => on;
+			set { if (on == value) return; on = value; onValueChanged.Invoke(on); }
+		}
+	}
+
+	public class Slider : Selectable
+	{
+		[System.Serializable] public class SliderEvent : UnityEvent<float> { }
+		public SliderEvent onValueChanged = new SliderEvent();
+		public float minValue, maxValue = 1;
+		[SerializeField] float current;
+
+		public float value
+		{
+			get => current;
+			set
+			{
+				float v = Mathf.Clamp(value, minValue, maxValue);
+				if (current == v) return;
+				current = v;
+				onValueChanged.Invoke(v);
+			}
+		}
+	}
+}
+
+namespace UnityEngine.EventSystems
+{
+	public abstract class UIBehaviour : MonoBehaviour { }
+
+	public class EventSystem : UIBehaviour
+	{
+		static readonly List<EventSystem> systems = new List<EventSystem>();
+		public static EventSystem current => systems.Count > 0 ? systems[0] : null;
+		public GameObject currentSelectedGameObject { get; private set; }
+
+		void OnEnable() => systems.Add(this);
+		void OnDisable() => systems.Remove(this);
+
+		public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
+		// No real pointer hits UI in the stand-in.
+		public bool IsPointerOverGameObject() => false;
+		public bool IsPointerOverGameObject(int pointerId) => false;
+
+		internal static void Reset() => systems.Clear();
+	}
+}

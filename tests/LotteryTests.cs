@@ -1,0 +1,77 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// Jobs 9 and 10: the character lottery and the free coin gift.
+public class LotteryTests
+{
+    // Boots to the menu with coins in the save data and opens the scene as the game-over buttons do.
+    static string Open(string scene, int coins)
+    {
+        Play.Run(null, "wait 3");
+        DataManager.Instance.balance = coins;
+        SceneManager.LoadScene(scene);
+        return Play.Commands("frames 2", "show");
+    }
+
+    static string Line(string shown, string name)
+    {
+        return shown.Split('\n').First(l => l.StartsWith(name + ": ")).Substring(name.Length + 2).Trim();
+    }
+
+    [Fact]
+    public void SpinUnlocksANewCharacterToShareAndPlay()
+    {
+        Assert.Contains("buttons: Spin, Back", Open("LotteryCharacter", 150));
+        string shown = Play.Commands("click Spin", "wait 1.5", "key Submit down", "key Submit up", "wait 1", "show");
+
+        string name = Line(shown, "PrizeName");
+        var row = CSVReader.Read(Resources.Load<TextAsset>(Host.Game.CharacterList)).First(r => (string)r["name"] == name);
+        Assert.Contains("buttons: Play, Share, Back", shown);
+        Assert.True(DataManager.Instance.getCharactersData((int)row["id"]).unlocked);
+        Assert.Equal(50, DataManager.Instance.balance);
+
+        Play.Commands("click Share", "wait 0.5");
+        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "screenshot.png")));
+        Assert.Contains(AndroidJavaObject.Recorded, call => call.EndsWith("startActivity(android.content.Intent.createChooser)"));
+
+        shown = Play.Commands("click Play", "wait 4", "show");
+        Assert.Contains("scenes: MainScene, " + row["environment"], shown);
+        Assert.Equal((int)row["id"], EncryptedPlayerPrefs.GetInt("lastCharacter"));
+    }
+
+    [Fact]
+    public void OwnedCharacterIsRecycledForCoins()
+    {
+        Play.Run(null, "wait 3");
+        foreach (var character in DataManager.Instance.charactersData)
+            character.unlocked = true;
+        DataManager.Instance.balance = 100;
+        SceneManager.LoadScene("LotteryCharacter");
+        string shown = Play.Commands("frames 2", "click Spin", "wait 1.5", "hold", "release", "wait 1", "show");
+        Assert.Contains("buttons: Recycle", shown);
+
+        shown = Play.Commands("click Recycle", "wait 1", "show");
+        Assert.InRange(DataManager.Instance.balance, 10, 30);
+        Assert.Contains("buttons: Back", shown); // below the price the spin is disabled
+    }
+
+    [Fact]
+    public void CoinGiftAddsCoinsAndSchedulesTheNextOne()
+    {
+        Assert.Contains("buttons: Spin", Open("LotteryCoins", 0));
+        string shown = Play.Commands("click Spin", "wait 10", "show");
+
+        int amount = int.Parse(Line(shown, "Amount"));
+        Assert.InRange(amount, 100, 120);
+        Assert.Equal(amount, DataManager.Instance.balance);
+        Assert.Equal(1, DataManager.Instance.giftsOpened);
+        Assert.Contains("00:04:5", Line(shown, "Remaining"));
+
+        shown = Play.Commands("click Close", "wait 3", "show");
+        Assert.InRange(LocalNotification.Scheduled.Single().delaySeconds, 290, 300);
+        Assert.StartsWith("scenes: MainScene", shown);
+    }
+}
