@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -14,7 +15,6 @@ namespace Host
     public static class Game
     {
         public const string CharacterList = "Characters";
-        static readonly string[] Worlds = { "Land1Forest", "Land2Airfield", "Land3Desert", "Land4Ocean", "Land5Arctic", "Land6City", "Land7Mountains", "Land8Space", "Land9England" };
         static bool quit;
 
         public static bool Ended { get { return quit || Engine.QuitRequested; } }
@@ -25,11 +25,23 @@ namespace Host
             Engine.Reset();
             // The game's statics, as a new process holds them.
             Config.mode = GameDomain.NotSet;
+            Config.playerPrefabs = new string[4];
+            Config.lastNumberOfPlayers = 2;
             SceneTransitions.initial = true;
             SceneQueue.toBeLoaded.Clear();
             MainController.instance = null;
-            typeof(LocalizationManager).GetField("current", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            CollectibleList.Instance = null;
             GameOverMenuItems.gamesPlayed = 0;
+            SetStatic(typeof(LocalizationManager), "current", null);
+            SetStatic(typeof(MainController), "shouldUpdateRandomPlayers", true);
+            SetStatic(typeof(StoreManager), "m_StoreController", null);
+            SetStatic(typeof(StoreManager), "m_StoreExtensionProvider", null);
+            SetStatic(typeof(GameOverMenuItems), "adShownPreviously", false);
+            SetStatic(typeof(GameOverMenuItems), "showRateQueue", false);
+            SetStatic(typeof(CharacterUpsale), "bundleUpsellActive", false);
+            SetStatic(typeof(CharacterUpsale), "countAppearance", -1);
+            SetStatic(typeof(CharacterUpsale), "showBundle", true);
+            SetStatic(typeof(InputVariant), "m_State", InputMethod.TOUCH);
             quit = false;
             Ui.Mixer = new UnityEngine.Audio.AudioMixer();
 
@@ -55,6 +67,11 @@ namespace Host
             Frames(3);
         }
 
+        static void SetStatic(Type type, string field, object value)
+        {
+            type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
+        }
+
         // The data files: copied beside the program by src/Floaties.csproj, else found in the checkout.
         static string FindResources()
         {
@@ -73,22 +90,33 @@ namespace Host
 
         public static string Command(string line)
         {
+            try
+            {
+                return Run(line);
+            }
+            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+            {
+                return "bad command: " + line;
+            }
+        }
+
+        static string Run(string line)
+        {
             string[] words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0)
                 return "";
-            string result = "";
             int frames = 1;
             switch (words[0])
             {
                 case "wait":
-                    frames = Math.Max(1, (int)Math.Ceiling(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture) / Engine.Step));
+                    frames = Math.Max(1, (int)Math.Ceiling(float.Parse(words[1], CultureInfo.InvariantCulture) / Engine.Step));
                     break;
                 case "frames":
                     frames = Math.Max(1, int.Parse(words[1]));
                     break;
                 case "hold":
                     var position = words.Length > 2
-                        ? new Vector3(float.Parse(words[1]), float.Parse(words[2]), 0)
+                        ? new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture), 0)
                         : new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
                     Input.SetMousePosition(position);
                     Input.SetMouseButton(0, true);
@@ -112,13 +140,13 @@ namespace Host
                     var button = Active<Button>().FirstOrDefault(b => b.name == words[1] && b.interactable);
                     if (button == null)
                         return "no active button " + words[1];
-                    button.onClick.Invoke();
+                    Send(button.onClick.Invoke);
                     break;
                 case "toggle":
                     var toggle = Active<Toggle>().FirstOrDefault(t => t.name == words[1]);
                     if (toggle == null)
                         return "no active toggle " + words[1];
-                    toggle.isOn = words.Length < 3 || words[2] == "on";
+                    Send(() => toggle.isOn = words.Length < 3 || words[2] == "on");
                     break;
                 case "pause":
                     Engine.ApplicationPause(true);
@@ -135,7 +163,20 @@ namespace Host
                     return "unknown command: " + words[0];
             }
             Frames(frames);
-            return result;
+            return "";
+        }
+
+        // As Unity's event system does, an exception in a handler is logged and the game goes on.
+        static void Send(Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
         }
 
         static IEnumerable<T> Active<T>() where T : Behaviour

@@ -139,15 +139,16 @@ namespace Host
             return obstacle;
         }
 
-        // A pillar from the floor to just above the middle (turned over it hangs from the ceiling); a recolourer is a full-height gate.
+        // A pillar from far below (the flock cannot fly round it) to just above the middle; turned over it hangs from above.
+        // A recolourer is a gate of the full height.
         public static Obstacle Pillar(int id, string name, ObstacleType type)
         {
             return Engine.Asset(() =>
             {
                 var go = new GameObject(name);
                 bool gate = type == ObstacleType.Recolourer;
-                var size = gate ? new Vector3(0.6f, 12, 4) : new Vector3(1, 7, 4);
-                var center = gate ? Vector3.zero : new Vector3(0, -2.5f, 0);
+                var size = gate ? new Vector3(0.6f, 2000, 4) : new Vector3(1, 1001, 4);
+                var center = gate ? Vector3.zero : new Vector3(0, -499.5f, 0);
                 Box(go, size, center);
                 go.AddComponent<Animator>();
                 var model = Model("Model", go.transform, center, size, Mat(name));
@@ -155,7 +156,7 @@ namespace Host
                 {
                     var pass = Ui.Obj("PassDetect", go.transform);
                     pass.transform.localPosition = new Vector3(1, 0, 0);
-                    Box(pass, new Vector3(0.2f, 12, 4));
+                    Box(pass, new Vector3(0.2f, 2000, 4));
                     pass.AddComponent<RecolourerPassDetect>();
                 }
                 return Setup(go.AddComponent<Obstacle>(), id, type, 1, model).gameObject;
@@ -178,11 +179,10 @@ namespace Host
                 missile.direction = Direction.Down;
                 missile.UIPrefab = Engine.Asset(() =>
                 {
-                    var canvas = Ui.Canvas("MissileWarning");
+                    var canvas = Ui.Obj("MissileWarning", null, typeof(RectTransform), typeof(Canvas));
                     var image = Ui.Image("Warning", canvas.transform);
                     image.gameObject.AddComponent<Animator>();
-                    image.gameObject.SetActive(false);
-                    return canvas.gameObject;
+                    return canvas;
                 }).GetComponent<RectTransform>();
                 return Setup(missile, 3, ObstacleType.Obstacle, 1, model).gameObject;
             }).GetComponent<Obstacle>();

@@ -35,10 +35,10 @@ public class LotteryTests
 
         Play.Commands("click Share", "wait 0.5");
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "screenshot.png")));
-        Assert.Contains(AndroidJavaObject.Recorded, call => call.EndsWith("startActivity(android.content.Intent.createChooser)"));
+        Assert.Contains("startActivity(android.content.Intent.createChooser(", AndroidJavaObject.Recorded.Last());
 
         shown = Play.Commands("click Play", "wait 4", "show");
-        Assert.Contains("scenes: MainScene, " + row["environment"], shown);
+        Assert.EndsWith((string)row["environment"], Line(shown, "scenes"));
         Assert.Equal((int)row["id"], EncryptedPlayerPrefs.GetInt("lastCharacter"));
     }
 

@@ -1,4 +1,4 @@
-using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -40,26 +40,15 @@ namespace Host
             restore.ButtonToTheRight = back;
 
             // One row per world of the character list, with a slot per character living there.
-            var worlds = new List<string>();
-            var counts = new Dictionary<string, int>();
-            foreach (var row in CSVReader.Read(Ui.Csv(Host.Game.CharacterList)))
+            foreach (var characters in CSVReader.Read(Ui.Csv(Host.Game.CharacterList)).GroupBy(row => (string)row["environment"]))
             {
-                string world = (string)row["environment"];
-                if (!counts.ContainsKey(world))
-                {
-                    worlds.Add(world);
-                    counts[world] = 0;
-                }
-                counts[world]++;
-            }
-            foreach (string world in worlds)
-            {
+                string world = characters.Key;
                 var worldRow = Ui.Make<SelectorWorldRow>(world, canvas);
                 worldRow.worldName = world;
                 worldRow.materialUnlocked = Resources.Load<Material>("Materials/Unlocked");
                 worldRow.materialLocked = Resources.Load<Material>("Materials/Locked");
-                worldRow.slots = new RectTransform[counts[world]];
-                for (int i = 0; i < counts[world]; i++)
+                worldRow.slots = new RectTransform[characters.Count()];
+                for (int i = 0; i < worldRow.slots.Length; i++)
                 {
                     var slot = Ui.Add<RectTransform>(Ui.Obj(world + "_" + (i + 1), worldRow.transform, typeof(Animator)));
                     Ui.Add<Button>(slot.gameObject).onClick.AddPersistentListener(() => selector.Open(slot));

@@ -33,11 +33,10 @@ namespace Host
             manager.playerRed = Member(PlayerColour.Red, Vector3.zero, true);
             manager.playerYellow = Member(PlayerColour.Yellow, new Vector3(0.3f, 0.3f, 0), false);
 
-            var camera = Ui.Make<Camera>("Main Camera", go.transform);
-            camera.tag = "MainCamera";
+            // The camera rides with the flock.
+            var camera = Ui.Camera("Main Camera", go.transform);
             camera.transform.localPosition = new Vector3(2, 0, -10);
             camera.gameObject.AddComponent<Skybox>();
-            camera.gameObject.AddComponent<AudioListener>();
             camera.gameObject.AddComponent<CameraShake>();
             camera.gameObject.AddComponent<ColorCorrectionCurves>();
             camera.gameObject.AddComponent<GetRGBFromPlayer>();
@@ -73,13 +72,13 @@ namespace Host
             var kill = Ui.Obj("KillZone", go.transform);
             kill.tag = "KillZone";
             kill.transform.localPosition = new Vector3(-12, 0, 0);
-            Prefabs.Box(kill, new Vector3(1, 40, 10));
+            Prefabs.Box(kill, new Vector3(1, 2000, 10));
             var counter = Ui.Make<CountObstacles>("ObstacleCounter", go.transform);
             counter.transform.localPosition = new Vector3(-2, 0, 0);
-            Prefabs.Box(counter.gameObject, new Vector3(0.5f, 40, 10));
+            Prefabs.Box(counter.gameObject, new Vector3(0.5f, 2000, 10));
             var missiles = Ui.Make<MissileTrigger>("MissileTrigger", go.transform);
             missiles.offset = new Vector3(3, 0, 0);
-            Prefabs.Box(missiles.gameObject, new Vector3(1, 40, 10));
+            Prefabs.Box(missiles.gameObject, new Vector3(1, 2000, 10));
 
             foreach (var colour in Prefabs.Colours)
             {

@@ -11,7 +11,7 @@ namespace Host
             var manager = BuildGame();
             var tutorial = Ui.Make<TutorialManager>("TutorialManager", manager.transform);
             tutorial.transform.localPosition = new Vector3(4, 0, 0);
-            Prefabs.Box(tutorial.gameObject, new Vector3(0.5f, 40, 10));
+            Prefabs.Box(tutorial.gameObject, new Vector3(0.5f, 2000, 10));
             tutorial.spawnTutorialRecolourer = Prefabs.Pillar(2, "TutorialRecolourer", ObstacleType.Recolourer);
 
             var canvas = Ui.Canvas("TutorialCanvas");

@@ -117,6 +117,8 @@ namespace Host
             items.panelLottery = Ui.Obj("Lottery", over);
             var lottery = Ui.Button("OpenLottery", items.panelLottery.transform, items.OpenLottery);
             items.lotteryButton = Ui.Add<CharacterLotteryButton>(lottery.gameObject);
+            items.lotteryButton.button = lottery;
+            items.lotteryButton.coinsMissingText = Ui.Label("CoinsMissing", lottery.transform);
             items.panelLike = Ui.Obj("Like", over);
             Ui.Button("RateApp", items.panelLike.transform, items.ToTheAppstore);
             items.particleCoins = Ui.Make<ParticleSystem>("CoinParticles", over).gameObject;

@@ -93,11 +93,15 @@ namespace Host
             }
         }
 
-        // A background piece: ground with scenery; kept out of sight as the template the pool clones.
+        // A background piece (a prefab the pool clones): ground with scenery.
         static BackgroundItem Piece(string world, int index)
         {
+            return Engine.Asset(() => NewPiece(world, index).gameObject).GetComponent<BackgroundItem>();
+        }
+
+        static BackgroundItem NewPiece(string world, int index)
+        {
             var item = Ui.Make<BackgroundItem>(world + "Piece" + index);
-            item.transform.position = new Vector3(0, -1000, 0);
             var ground = Prefabs.Model("Ground", item.transform, new Vector3(0, -6.5f, 0), new Vector3(20, 1, 6), Prefabs.Mat(world + "Ground"));
             Prefabs.Model("Scenery", item.transform, new Vector3(index * 3 - 3, -4, 2), new Vector3(2, 3, 2), Prefabs.Mat(world + "Scenery" + index));
             if (world == "Land4Ocean")
@@ -112,7 +116,7 @@ namespace Host
             {
                 var echo = Ui.Make<AudioTrigger>("Echo", item.transform);
                 Prefabs.Sound(echo.gameObject, "Echo");
-                Prefabs.Box(echo.gameObject, new Vector3(1, 40, 10)).enabled = false;
+                Prefabs.Box(echo.gameObject, new Vector3(1, 2000, 10)).enabled = false;
             }
             return item;
         }

@@ -163,7 +163,7 @@ public class CharacterSelector : MonoBehaviour
     {
         string price = store.GetPrice(iD);
         buyButton.GetComponent<Button>().interactable = !price.Equals("N/A") ? true : false;
-        buyButton.GetComponentInChildren<Text>().text = price;
+        buyButton.GetComponentInChildren<Text>(true).text = price;
     }
 
     public void Buy()

@@ -1,4 +1,4 @@
-// Small working replacements for the game's four plugins: UnbiasedTime (clock), EncryptedPlayerPrefs (encrypted, checked prefs), UniRate (rating prompt, recorded), LocalNotification (device notifications, recorded).
+// Part of the plain stand-in: small working replacements for the game's four plugins: UnbiasedTime (clock), EncryptedPlayerPrefs (encrypted, checked prefs), UniRate (rating prompt, recorded), LocalNotification (device notifications, recorded).
 using System;
 using System.Collections.Generic;
 using System.Linq;

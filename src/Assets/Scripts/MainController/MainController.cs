@@ -134,6 +134,7 @@ public class MainController : MonoBehaviour {
             }
             else
             {
+				Config.mode = GameDomain.Singleplayer;
 				SceneManager.LoadSceneAsync("Game", LoadSceneMode.Additive);
 			}
 		}
