@@ -138,7 +138,7 @@ public class MainController : MonoBehaviour {
 				SceneManager.LoadSceneAsync("Game", LoadSceneMode.Additive);
 			}
 		}
-		else if (Config.mode == GameDomain.Tutorial) {
+		else if (Config.mode != GameDomain.Multiplayer) {
 			Config.mode = GameDomain.Singleplayer; // Change after the tutorial
 			SceneManager.LoadSceneAsync ("Game", LoadSceneMode.Additive);
 		}
