@@ -44,6 +44,7 @@ namespace Host
             SetStatic(typeof(InputVariant), "m_State", InputMethod.TOUCH);
             quit = false;
             Ui.Mixer = new UnityEngine.Audio.AudioMixer();
+            Ui.MusicMixer = new UnityEngine.Audio.AudioMixer();
 
             Directory.CreateDirectory(dataDir);
             Application.persistentDataPath = Path.GetFullPath(dataDir);
@@ -129,12 +130,20 @@ namespace Host
                     Input.SetTouches();
                     break;
                 case "key":
-                    bool down = words.Length < 3 || words[2] == "down";
+                    // The name may hold spaces (a pad button: key joystick 1 button 0 down).
+                    string state = words[words.Length - 1];
+                    bool hasState = words.Length > 2 && (state == "up" || state == "down");
+                    bool down = !hasState || state == "down";
+                    string name = string.Join(" ", words, 1, words.Length - (hasState ? 2 : 1));
                     KeyCode key;
-                    if (Enum.TryParse(words[1], out key))
+                    if (Enum.TryParse(name, out key))
                         Input.SetKey(key, down);
                     else
-                        Input.SetButton(words[1], down);
+                        Input.SetButton(name, down);
+                    break;
+                case "joystick":
+                    string pad = line.Trim().Substring("joystick".Length).Trim();
+                    Input.SetJoystickNames(pad.Length > 0 ? new[] { pad } : new string[0]);
                     break;
                 case "click":
                     var button = Active<Button>().FirstOrDefault(b => b.name == words[1] && b.interactable);

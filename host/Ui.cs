@@ -73,12 +73,12 @@ namespace Host
             return camera;
         }
 
-        // The game's audio mixer, one asset shared by every scene (Game.Boot makes a new one).
-        public static AudioMixer Mixer;
+        // The game's audio mixers, assets shared by every scene (Game.Boot makes new ones): sound, and music apart.
+        public static AudioMixer Mixer, MusicMixer;
 
         public static AudioMixerSnapshot Snapshot(string name)
         {
-            return Mixer.FindSnapshot(name);
+            return (name.StartsWith("Music") ? MusicMixer : Mixer).FindSnapshot(name);
         }
 
         public static TextAsset Csv(string path)

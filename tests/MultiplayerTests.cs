@@ -26,7 +26,7 @@ public class MultiplayerTests
         Assert.True(blue > green + 1, "A floats player 1 only");
 
         shown = Play.Commands("key A up", "wait 15", "show");
-        Assert.Contains("buttons: Restart", shown);
+        Assert.True(shown.Contains("buttons: Restart"), shown);
         var scores = new Dictionary<Color32, int>();
         Color32[] colours = { Color.blue, Color.green, Color.red, Color.yellow };
         for (int i = 0; i < 4; i++)

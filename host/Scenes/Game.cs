@@ -19,7 +19,6 @@ namespace Host
             var go = Ui.Obj("PlayerManager");
             go.tag = "PlayerManager";
             go.AddComponent<Rigidbody>().useGravity = false;
-            Prefabs.Box(go, new Vector3(4, 4, 4));
             var manager = go.AddComponent<PlayerManagerSingle>();
             manager.audioMixer = Ui.Mixer;
             manager.blueMaterial = Prefabs.Mat("PlayerBlue");
@@ -94,6 +93,12 @@ namespace Host
             best.display = Ui.Label("Highscore", canvas.transform);
             best.effect = Ui.Label("NewHighscore", canvas.transform, "New highscore!").gameObject;
             best.effect.SetActive(false);
+
+            // Quests look up this scene's PlayerManager and CountObstacles when they start.
+            var quests = Ui.Make<QuestManager>("QuestManager");
+            quests.particles = Ui.Make<ParticleSystem>("QuestParticles", quests.transform);
+            quests.soundCoins = Ui.Make<AudioSource>("QuestCoinsSound", quests.transform);
+            quests.questTutorialPrefab = Engine.Asset(QuestTutorial);
             return manager;
         }
 

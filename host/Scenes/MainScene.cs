@@ -6,12 +6,11 @@ namespace Host
 {
     static partial class Scenes
     {
-        // The MainScene scene, as its scene file would hold it: camera, managers and the UI canvas
-        // (menu, HUD, pause, resurrection, game over, panels). Gameplay (players, spawners, ScoreManager
-        // and the score texts) comes with the Game scenes, loaded additively by MainController.
+        // The MainScene scene, as its scene file would hold it: managers and the UI canvas
+        // (menu, HUD, pause, resurrection, game over, panels). Gameplay (players, the camera riding with them,
+        // spawners, QuestManager, ScoreManager and the score texts) comes with the Game scenes, loaded additively by MainController.
         public static void MainScene()
         {
-            Ui.Camera("Main Camera");
             Ui.Make<EventSystem>("EventSystem");
             var fade = Ui.Obj("Fade", null, typeof(GUITexture));
             Ui.Add<SceneFadeInOut>(fade);
@@ -21,12 +20,10 @@ namespace Host
             main.characterListCSV = Ui.Csv(Host.Game.CharacterList);
             var managers = Ui.Obj("Managers").transform;
             Ui.Make<GameInput>("GameInput", managers);
+            Ui.Make<PadController>("PadController", managers);
+            Ui.Make<InputVariant>("InputVariant", managers);
             var rpg = Ui.Make<RPGManager>("RPGManager", managers);
             rpg.abilityTutorialPrefab = Engine.Asset(AbilityTutorial);
-            var quests = Ui.Make<QuestManager>("QuestManager", managers);
-            quests.particles = Ui.Make<ParticleSystem>("QuestParticles", quests.transform);
-            quests.soundCoins = Ui.Make<AudioSource>("QuestCoinsSound", quests.transform);
-            quests.questTutorialPrefab = Engine.Asset(QuestTutorial);
 
             var canvas = Ui.Canvas("Canvas").transform;
             var coins = Ui.Make<CoinManager>("CoinManager", managers);
@@ -123,6 +120,29 @@ namespace Host
             Ui.Button("RateApp", items.panelLike.transform, items.ToTheAppstore);
             items.particleCoins = Ui.Make<ParticleSystem>("CoinParticles", over).gameObject;
             items.particleCoins.SetActive(false);
+
+            // Upsell of a locked character or a bundle (every 4th game over), bought through the store
+            Ui.Make<StoreManager>("StoreManager", managers).IAPListCSV = Ui.Csv("IAP");
+            var upsale = Ui.Make<CharacterUpsale>("Upsale", over);
+            upsale.panel = Ui.Obj("UpsalePanel", upsale.transform);
+            upsale.panel.SetActive(false);
+            upsale.image = Ui.Image("UpsaleImage", upsale.panel.transform);
+            upsale.nameText = Ui.Label("UpsaleName", upsale.panel.transform);
+            upsale.priceText = Ui.Label("UpsalePrice", upsale.panel.transform);
+            upsale.bonusText = Ui.Label("UpsaleBonus", upsale.panel.transform, "+100").gameObject;
+            upsale.coinParticles = Ui.Make<ParticleSystem>("UpsaleCoinParticles", over).gameObject;
+            upsale.coinParticles.SetActive(false);
+            upsale.prefabRender = Engine.Asset(() =>
+            {
+                var render = Ui.Make<Camera>("UpsaleRender");
+                Ui.Obj("CharacterHolder", render.transform);
+                return render.gameObject;
+            });
+            Ui.Button("Buy", upsale.panel.transform, upsale.Buy);
+            Ui.Button("UpsaleClose", upsale.panel.transform, () => upsale.panel.SetActive(false));
+            var overCharacters = Ui.Button("GameOverCharacters", over, gameUI.OpenCharacters).gameObject;
+            Ui.Add<Animator>(overCharacters);
+            Ui.Add<ButtonCharacters>(overCharacters);
         }
 
         // A hidden panel under the canvas, opened by a menu button of its name and closed by its Close button.
@@ -148,18 +168,21 @@ namespace Host
 
         static void StatisticsPanel(Transform panel)
         {
-            foreach (Statistics.Span span in new[] { Statistics.Span.Daily, Statistics.Span.AllTime })
-            {
-                var stats = Ui.Make<Statistics>(span.ToString(), panel);
-                stats.span = span;
-                stats.mode = GameDomain.Singleplayer;
-                stats.bestScore = Ui.Label(span + "BestScore", stats.transform);
-                stats.gamesPlayed = Ui.Label(span + "GamesPlayed", stats.transform);
-                stats.averageScore = Ui.Label(span + "AverageScore", stats.transform);
-                stats.clonesCrashed = Ui.Label(span + "ClonesCrashed", stats.transform);
-                stats.itemsCollected = Ui.Label(span + "ItemsCollected", stats.transform);
-                stats.questsCompleted = Ui.Label(span + "QuestsCompleted", stats.transform);
-            }
+            foreach (GameDomain mode in new[] { GameDomain.Singleplayer, GameDomain.Multiplayer })
+                foreach (Statistics.Span span in new[] { Statistics.Span.Daily, Statistics.Span.AllTime })
+                {
+                    string name = (mode == GameDomain.Singleplayer ? "Single" : "Multi") + span;
+                    var stats = Ui.Make<Statistics>(name, panel);
+                    stats.span = span;
+                    stats.mode = mode;
+                    stats.bestScore = Ui.Label(name + "BestScore", stats.transform);
+                    stats.gamesPlayed = Ui.Label(name + "GamesPlayed", stats.transform);
+                    stats.averageScore = Ui.Label(name + "AverageScore", stats.transform);
+                    stats.clonesCrashed = Ui.Label(name + "ClonesCrashed", stats.transform);
+                    stats.itemsCollected = Ui.Label(name + "ItemsCollected", stats.transform);
+                    if (mode == GameDomain.Singleplayer)
+                        stats.questsCompleted = Ui.Label(name + "QuestsCompleted", stats.transform);
+                }
         }
 
         static void CreditsPanel(Transform panel)
