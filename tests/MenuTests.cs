@@ -8,18 +8,6 @@ using Xunit;
 // Jobs 15, 16, 17, 19 and 21: save data and statistics, languages, sound, social, credits and quit, from the menu.
 public class MenuTests
 {
-    // A data folder whose save holds one played game (the tutorial is behind), plus the given PlayerPrefs.
-    static string PlayedSave(params string[] prefs)
-    {
-        string dir = Play.NewDataDir();
-        Play.Run(dir, "wait 1");
-        DataManager.Instance.statsSingleplayer.gamesPlayed = 1;
-        foreach (string pref in prefs)
-            PlayerPrefs.SetInt(pref, 1);
-        Play.Commands("quit");
-        return dir;
-    }
-
     static string Line(string shown, string name)
     {
         return shown.Split('\n').First(l => l.StartsWith(name + ": ")).Substring(name.Length + 2).Trim();
@@ -28,7 +16,7 @@ public class MenuTests
     [Fact]
     public void StatisticsAreSavedShownAndDailyOnesStartAgainNextDay()
     {
-        string dir = PlayedSave();
+        string dir = Pilot.PlayedBefore();
         Play.Run(dir, "wait 5", "click Play", "hold", "wait 0.5", "release", "wait 3", "quit");
 
         string shown = Play.Run(dir, "wait 5", "click Statistics", "show");
@@ -59,7 +47,7 @@ public class MenuTests
     [Fact]
     public void SaveFileHoldingAForeignTypeIsRefused()
     {
-        string dir = PlayedSave();
+        string dir = Pilot.PlayedBefore();
         string file = Path.Combine(dir, "SaveData.dat");
         using (var stream = File.Create(file))
             new BinaryFormatter().Serialize(stream, new System.Collections.Generic.List<string> { "foreign" });
@@ -85,7 +73,7 @@ public class MenuTests
     [Fact]
     public void LanguageButtonSwitchesQuestsAndAbilitiesAndIsKept()
     {
-        string dir = PlayedSave("TQuest");
+        string dir = Pilot.PlayedBefore(setup: character => PlayerPrefs.SetInt("TQuest", 1));
         string shown = Play.Run(dir, "wait 5", "show");
         string quest = Line(shown, "QuestDescription");
         Assert.Equal("en", LocalizationManager.instance.GetLang());
@@ -107,7 +95,7 @@ public class MenuTests
     [Fact]
     public void SoundSettingsAreKeptAndRespectedByPauseAndMusicFollowsTheWorld()
     {
-        string dir = PlayedSave();
+        string dir = Pilot.PlayedBefore();
         Play.Run(dir, "wait 5", "click Settings");
         var settings = UnityEngine.Object.FindObjectOfType<Settings>();
         Play.Commands("toggle MusicOff on", "toggle SoundOff on", "click SettingsClose");
@@ -135,7 +123,7 @@ public class MenuTests
     [Fact]
     public void SocialGetsRoundsAndScoresAndMenuButtonsOpenItsViews()
     {
-        string dir = PlayedSave();
+        string dir = Pilot.PlayedBefore();
         Play.Run(dir, "wait 5", "click Play", "hold", "wait 0.5", "release", "wait 2", "quit");
         Assert.Contains("ReportProgress ACHIEVEMENT_ROUNDS_50_ID_PLACEHOLDER 2", Social.Recorded);
         Assert.Contains(Social.Recorded, r => r.StartsWith("ReportScore LEADERBOARD_ID_PLACEHOLDER "));

@@ -21,12 +21,13 @@ public class MultiplayerTests
         Assert.Contains("Player4Score: 0", shown);
 
         Play.Commands("click Play", "wait 3.5", "key A down", "wait 1");
+        // Players 1 and 3 started level: only the first one's key is down.
         var blue = GameObject.Find("PlayerBlue").transform.position.y;
-        var green = GameObject.Find("PlayerGreen").transform.position.y;
-        Assert.True(blue > green + 1, "A floats player 1 only");
+        var red = GameObject.Find("PlayerRed").transform.position.y;
+        Assert.True(blue > red + 1, "A floats player 1 only: " + blue + " " + red);
 
         shown = Play.Commands("key A up", "wait 15", "show");
-        Assert.True(shown.Contains("buttons: Restart"), shown);
+        Assert.Contains("buttons: Restart", shown);
         var scores = new Dictionary<Color32, int>();
         Color32[] colours = { Color.blue, Color.green, Color.red, Color.yellow };
         for (int i = 0; i < 4; i++)

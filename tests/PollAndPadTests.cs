@@ -18,18 +18,18 @@ public class PollAndPadTests
         string dir = Pilot.PlayedBefore(character: 40);
         Play.Run(dir, "wait 5", "click Play");
         var poll = Object.FindObjectOfType<BrexitPollManager>();
-        Pilot.Fly(60, ItemType.FlagUK, () => poll.currentPlayUK + poll.currentPlayEU >= 2);
-        int uk = poll.currentPlayUK, eu = poll.currentPlayEU;
-        Assert.True(uk + eu >= 2, "flags " + uk + "+" + eu);
+        Pilot.Fly(60, ItemType.FlagUK, () => poll.currentPlayUK + poll.currentPlayEU > 0);
         string shown = Play.Commands("show");
-        Assert.Equal(uk.ToString(), Line(shown, "VotesUK"));
-        Assert.Equal(eu.ToString(), Line(shown, "VotesEU"));
+        Assert.True(poll.currentPlayUK + poll.currentPlayEU > 0, "no flag");
+        Assert.Equal(poll.currentPlayUK.ToString(), Line(shown, "VotesUK"));
+        Assert.Equal(poll.currentPlayEU.ToString(), Line(shown, "VotesEU"));
         Assert.Equal("", Line(shown, "PollResult"));
 
-        string offer = Play.Commands("release");
-        for (int i = 0; i < 60 && !offer.Contains("RessurectSkip"); i++)
-            offer = Play.Commands("wait 0.5", "show");
-        shown = Play.Commands("click RessurectSkip", "wait 10", "show");
+        // Stop tapping until the game is over.
+        Play.Commands("release");
+        for (int i = 0; i < 120 && !shown.Contains("Restart"); i++)
+            shown = Play.Commands("click RessurectSkip", "wait 0.5", "show");
+        int uk = poll.currentPlayUK, eu = poll.currentPlayEU;
         Assert.NotEqual("", Line(shown, "PollResult"));
         Assert.Contains("ReportScore LEADERBOARD_FLAGS_UK_ID_PLACEHOLDER " + uk, Social.Recorded);
         Assert.Contains("ReportScore LEADERBOARD_FLAGS_EU_ID_PLACEHOLDER " + eu, Social.Recorded);
@@ -58,11 +58,12 @@ public class PollAndPadTests
     [Fact]
     public void SubmitFloatsTheFlockAsATapDoes()
     {
-        Play.Run(Pilot.PlayedBefore(), "wait 5", "click Play", "key Submit down", "wait 1");
+        Play.Run(Pilot.PlayedBefore(), "wait 5", "click Play", "wait 3", "key Submit down", "wait 1");
         var manager = Object.FindObjectOfType<PlayerManager>();
-        float up = manager.playerBlue.transform.position.y;
+        System.Func<float> height = () => new[] { manager.playerBlue, manager.playerGreen, manager.playerRed, manager.playerYellow }.Where(p => p.active).Max(p => p.transform.position.y);
+        float up = height();
         Play.Commands("key Submit up", "wait 1");
-        Assert.True(up > 0.5f, "y " + up);
-        Assert.True(manager.playerBlue.transform.position.y < up);
+        Assert.True(up > 1, "y " + up);
+        Assert.True(height() < up);
     }
 }

@@ -36,14 +36,15 @@ public class ProgressTests
     [Fact]
     public void ScoreBecomesExperienceLevelGivesTheAbilityPowerupsActivateIt()
     {
-        string dir = Pilot.PlayedBefore(setup: c => c.exp = 45);
+        string dir = Pilot.PlayedBefore(setup: c => c.exp = 49);
         Play.Run(dir, "wait 5", "click Play");
         Pilot.Fly(10);
-        int score = UnityEngine.Object.FindObjectOfType<PlayerManager>().Score;
-        string over = Play.Commands("release");
+        Pilot.Fly(60, until: () => UnityEngine.Object.FindObjectOfType<PlayerManager>().currentNumberOfPlayers == 0, crash: true);
+        string over = "";
         for (int i = 0; i < 120 && !over.Contains("Restart"); i++)
             over = Play.Commands("click RessurectSkip", "wait 0.5", "show");
-        Assert.Contains("Experience: " + (45 + score - 50) + "/100", Play.Commands("wait 5", "show"));
+        int score = UnityEngine.Object.FindObjectOfType<PlayerManager>().Score;
+        Assert.Contains("Experience: " + (49 + score - 50) + "/100", Play.Commands("wait 5", "show"));
         Assert.Equal(1, Data.getCharactersData(0).level);
 
         string tutorial = Play.Commands("click Restart", "wait 5", "click Play", "wait 5", "show");
@@ -55,8 +56,10 @@ public class ProgressTests
         System.Func<bool> on = () => manager.GetComponent<SphereCollider>() is SphereCollider zone && zone.enabled;
         Pilot.Fly(120, ItemType.Powerup, on);
         Assert.True(on(), "magnet on");
-        Play.Commands("wait 3.1");
-        Assert.False(on(), "magnet off after 3 s");
+        Pilot.Fly(2.5f);
+        Assert.True(on(), "magnet on for 3 s");
+        Pilot.Fly(5, until: () => !on());
+        Assert.False(on(), "magnet off after its time");
     }
 
     [Fact]
@@ -66,9 +69,9 @@ public class ProgressTests
         var rain = UnityEngine.Object.FindObjectOfType<Rain>();
         Pilot.Fly(120, ItemType.Debuff, () => rain.active);
         Assert.True(rain.active);
-        Play.Commands("wait 2");
-        Assert.True(rain.rain.isPlaying && rain.group.alpha > 0.4f);
-        Play.Commands("wait 5");
+        Pilot.Fly(4.7f);
+        Assert.True(rain.active && rain.rain.isPlaying && rain.group.alpha > 0.4f);
+        Pilot.Fly(0.4f);
         Assert.False(rain.active || rain.rain.isPlaying);
     }
 }

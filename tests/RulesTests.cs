@@ -22,19 +22,20 @@ public class RulesTests
     [Fact]
     public void EventsReachOnlyTheirListenersUntilRemoved()
     {
+        var events = new EventManager();
         var scores = new List<int>();
         int overs = 0;
         EventManager.EventDelegate<ScoreUpdateEvent> onScore = e => scores.Add(e.score);
         EventManager.EventDelegate<GameOverEvent> onOver = null;
-        onOver = e => { overs++; EventManager.instance.RemoveListener(onOver); };
-        EventManager.instance.AddListener(onScore);
-        EventManager.instance.AddListener(onOver);
+        onOver = e => { overs++; events.RemoveListener(onOver); };
+        events.AddListener(onScore);
+        events.AddListener(onOver);
 
-        EventManager.instance.Raise(new ScoreUpdateEvent(3));
-        EventManager.instance.Raise(new GameOverEvent());
-        EventManager.instance.Raise(new GameOverEvent());
-        EventManager.instance.RemoveListener(onScore);
-        EventManager.instance.Raise(new ScoreUpdateEvent(4));
+        events.Raise(new ScoreUpdateEvent(3));
+        events.Raise(new GameOverEvent());
+        events.Raise(new GameOverEvent());
+        events.RemoveListener(onScore);
+        events.Raise(new ScoreUpdateEvent(4));
 
         Assert.Equal(new[] { 3 }, scores);
         Assert.Equal(1, overs);

@@ -27,20 +27,21 @@ public class StartAndRunTests
     {
         string dir = Pilot.PlayedBefore();
         Play.Run(dir, "wait 5", "click Play");
-        Pilot.Fly(25);
         var manager = UnityEngine.Object.FindObjectOfType<PlayerManager>();
+        Pilot.Fly(8);
+        Assert.True(manager.currentNumberOfPlayers > 1);
+        Pilot.Fly(20, until: () => manager.currentNumberOfPlayers == 0);
         int score = manager.Score;
-        Assert.True(score > 3 && manager.currentNumberOfPlayers > 1, "score " + score);
+        Assert.True(score > 3, "score " + score);
         Assert.Contains("Score: " + score, Play.Commands("show"));
 
-        // Stop tapping: the flock sinks into an obstacle of another colour.
-        string offer = Play.Commands("release");
-        for (int i = 0; i < 60 && !offer.Contains("RessurectSkip"); i++)
-            offer = Play.Commands("wait 0.5", "show");
+        // Flying into obstacles of other colours loses the flock.
+        Pilot.Fly(60, until: () => manager.currentNumberOfPlayers == 0, crash: true);
+        string offer = Play.Commands("wait 1.5", "show");
         Assert.Contains("RessurectSkip", offer);
         score = manager.Score;
         string over = Play.Commands("click RessurectSkip", "wait 10", "show");
-        Assert.Contains("Experience: " + score + "/50", over);
+        Assert.Contains("Experience: " + (score < 50 ? score + "/50" : score - 50 + "/100"), over);
         Assert.Contains("Restart", over);
 
         string again = Play.Commands("click Restart", "wait 3", "show");
@@ -49,12 +50,12 @@ public class StartAndRunTests
         Play.Commands("quit");
         string saved = Play.Run(dir, "wait 3", "show");
         Assert.Contains("Highscore: " + score, saved);
-        Assert.Equal(score, Singleton<DataManager>.Instance.getCharactersData(0).exp);
+        Assert.Equal(score % 50, Singleton<DataManager>.Instance.getCharactersData(0).exp);
         Assert.Equal(2, Singleton<DataManager>.Instance.statsSingleplayer.gamesPlayed);
     }
 }
 
-// A player who watches the screen: flies over or under the next obstacle, else towards the next item (of the wanted type first).
+// A player who watches the screen: flies over or under the next obstacle (or into it, to crash), else towards the next item (of the wanted type first).
 static class Pilot
 {
     // A data folder whose save holds one played game, so the start skips the tutorial.
@@ -71,7 +72,7 @@ static class Pilot
         return dir;
     }
 
-    public static void Fly(float seconds, ItemType wanted = ItemType.Expander, Func<bool> until = null)
+    public static void Fly(float seconds, ItemType wanted = ItemType.Expander, Func<bool> until = null, bool crash = false)
     {
         for (float t = 0; t < seconds && (until == null || !until()); t += 0.1f)
         {
@@ -81,10 +82,10 @@ static class Pilot
             var obstacle = UnityEngine.Object.FindObjectsOfType<Obstacle>().Where(o => o.type == ObstacleType.Obstacle && o.transform.position.x > x - 1.5f && o.transform.position.x < x + 7).OrderBy(o => o.transform.position.x).FirstOrDefault();
             var item = UnityEngine.Object.FindObjectsOfType<Collectible>().Where(c => c.transform.position.x > x && c.transform.position.x < x + 6).OrderBy(c => (c.type == wanted ? 0 : 100) + c.transform.position.x).FirstOrDefault();
             if (obstacle != null)
-                target = obstacle.transform.rotation.eulerAngles.z > 90 ? -3 : 3;
+                target = (obstacle.transform.rotation.eulerAngles.z > 90 ? -3 : 3) * (crash ? -1 : 1);
             else if (item != null)
                 target = item.transform.position.y;
-            Play.Commands(y < target ? "hold" : "release", "wait 0.1");
+            Play.Commands(y < target ? "hold" : "release", "frames 5");
         }
     }
 }

@@ -16,7 +16,7 @@ namespace Host
 
             // The wheel with a pinned gift per tier, and the gift presented when it stops.
             var wheel = Ui.Make<Animator>("Wheel");
-            wheel.Play("Default", 0, 0);
+            wheel.Play("Default", 0, 0); // its controller's entry state
             var gift = Ui.Make<CharacterGift>("CharacterGift");
             gift.gifts = new Transform[5];
             for (int i = 0; i < 5; i++)
