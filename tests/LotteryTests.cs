@@ -16,18 +16,13 @@ public class LotteryTests
         return Play.Commands("frames 2", "show");
     }
 
-    static string Line(string shown, string name)
-    {
-        return shown.Split('\n').First(l => l.StartsWith(name + ": ")).Substring(name.Length + 2).Trim();
-    }
-
     [Fact]
     public void SpinUnlocksANewCharacterToShareAndPlay()
     {
         Assert.Contains("buttons: Spin, Back", Open("LotteryCharacter", 150));
         string shown = Play.Commands("click Spin", "wait 1.5", "key Submit down", "key Submit up", "wait 1", "show");
 
-        string name = Line(shown, "PrizeName");
+        string name = Play.Line(shown, "PrizeName");
         var row = CSVReader.Read(Resources.Load<TextAsset>(Host.Game.CharacterList)).First(r => (string)r["name"] == name);
         Assert.Contains("buttons: Play, Share, Back", shown);
         Assert.True(DataManager.Instance.getCharactersData((int)row["id"]).unlocked);
@@ -38,7 +33,7 @@ public class LotteryTests
         Assert.Contains("startActivity(android.content.Intent.createChooser(", AndroidJavaObject.Recorded.Last());
 
         shown = Play.Commands("click Play", "wait 4", "show");
-        Assert.EndsWith((string)row["environment"], Line(shown, "scenes"));
+        Assert.EndsWith((string)row["environment"], Play.Line(shown, "scenes"));
         Assert.Equal((int)row["id"], EncryptedPlayerPrefs.GetInt("lastCharacter"));
     }
 
@@ -64,11 +59,11 @@ public class LotteryTests
         Assert.Contains("buttons: Spin", Open("LotteryCoins", 0));
         string shown = Play.Commands("click Spin", "wait 10", "show");
 
-        int amount = int.Parse(Line(shown, "Amount"));
+        int amount = int.Parse(Play.Line(shown, "Amount"));
         Assert.InRange(amount, 100, 120);
         Assert.Equal(amount, DataManager.Instance.balance);
         Assert.Equal(1, DataManager.Instance.giftsOpened);
-        Assert.Contains("00:04:5", Line(shown, "Remaining"));
+        Assert.Contains("00:04:5", Play.Line(shown, "Remaining"));
 
         shown = Play.Commands("click Close", "wait 3", "show");
         Assert.InRange(LocalNotification.Scheduled.Single().delaySeconds, 290, 300);

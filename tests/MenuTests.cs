@@ -8,11 +8,6 @@ using Xunit;
 // Jobs 15, 16, 17, 19 and 21: save data and statistics, languages, sound, social, credits and quit, from the menu.
 public class MenuTests
 {
-    static string Line(string shown, string name)
-    {
-        return shown.Split('\n').First(l => l.StartsWith(name + ": ")).Substring(name.Length + 2).Trim();
-    }
-
     [Fact]
     public void StatisticsAreSavedShownAndDailyOnesStartAgainNextDay()
     {
@@ -20,10 +15,10 @@ public class MenuTests
         Play.Run(dir, "wait 5", "click Play", "hold", "wait 0.5", "release", "wait 3", "quit");
 
         string shown = Play.Run(dir, "wait 5", "click Statistics", "show");
-        Assert.Equal("2", Line(shown, "SingleAllTimeGamesPlayed"));
-        Assert.Equal("1", Line(shown, "SingleDailyGamesPlayed"));
-        Assert.Equal(Line(shown, "Highscore"), Line(shown, "SingleAllTimeBestScore"));
-        Assert.Equal("0", Line(shown, "MultiAllTimeGamesPlayed"));
+        Assert.Equal("2", Play.Line(shown, "SingleAllTimeGamesPlayed"));
+        Assert.Equal("1", Play.Line(shown, "SingleDailyGamesPlayed"));
+        Assert.Equal(Play.Line(shown, "Highscore"), Play.Line(shown, "SingleAllTimeBestScore"));
+        Assert.Equal("0", Play.Line(shown, "MultiAllTimeGamesPlayed"));
         Play.Commands("quit");
 
         // The save as it was left yesterday.
@@ -39,9 +34,9 @@ public class MenuTests
             new BinaryFormatter().Serialize(stream, save);
 
         shown = Play.Run(dir, "wait 5", "click Statistics", "show");
-        Assert.Equal("0", Line(shown, "SingleDailyGamesPlayed"));
-        Assert.Equal("2", Line(shown, "SingleAllTimeGamesPlayed"));
-        Assert.Equal("0", Line(shown, "SingleDailyBestScore"));
+        Assert.Equal("0", Play.Line(shown, "SingleDailyGamesPlayed"));
+        Assert.Equal("2", Play.Line(shown, "SingleAllTimeGamesPlayed"));
+        Assert.Equal("0", Play.Line(shown, "SingleDailyBestScore"));
     }
 
     [Fact]
@@ -75,21 +70,21 @@ public class MenuTests
     {
         string dir = Pilot.PlayedBefore(setup: character => PlayerPrefs.SetInt("TQuest", 1));
         string shown = Play.Run(dir, "wait 5", "show");
-        string quest = Line(shown, "QuestDescription");
+        string quest = Play.Line(shown, "QuestDescription");
         Assert.Equal("en", LocalizationManager.instance.GetLang());
         Assert.NotEqual("", quest);
 
         shown = Play.Commands("click Language", "frames 2", "show");
         Assert.Equal("fi", LocalizationManager.instance.GetLang());
-        Assert.NotEqual(quest, Line(shown, "QuestDescription"));
+        Assert.NotEqual(quest, Play.Line(shown, "QuestDescription"));
         DataManager.Instance.getCharactersData(0).level = 2;
         shown = Play.Commands("click Characters", "wait 1", "click Land1Forest_1", "wait 1", "show");
-        Assert.StartsWith("Kerää 3 tehostetta", Line(shown, "Ability"));
+        Assert.StartsWith("Kerää 3 tehostetta", Play.Line(shown, "Ability"));
         Play.Commands("quit");
 
         shown = Play.Run(dir, "wait 5", "show");
         Assert.Equal("fi", LocalizationManager.instance.GetLang());
-        Assert.StartsWith("Kerää", Line(shown, "QuestDescription"));
+        Assert.StartsWith("Kerää", Play.Line(shown, "QuestDescription"));
     }
 
     [Fact]

@@ -32,11 +32,6 @@ public class PanelsTests
         return Play.Commands("wait 2", "show");
     }
 
-    static string Line(string shown, string name)
-    {
-        return shown.Split('\n').First(l => l.StartsWith(name + ": ")).Substring(name.Length + 2).Trim();
-    }
-
     static bool Invulnerable()
     {
         return Object.FindObjectsOfType<Renderer>().Any(r => r.sharedMaterials.Any(m => m != null && m.name == "Invulnerable"));
@@ -50,8 +45,8 @@ public class PanelsTests
         Assert.Equal(0, Time.timeScale);
 
         string shown = Play.Commands("click RessurectCoins", "wait 1", "show");
-        Assert.Equal("5", Line(shown, "Coins"));
-        Assert.Contains("Pause", Line(shown, "buttons"));
+        Assert.Equal("5", Play.Line(shown, "Coins"));
+        Assert.Contains("Pause", Play.Line(shown, "buttons"));
         Assert.Equal(4, Object.FindObjectsOfType<Player>().Count(p => p.active));
         Assert.True(Invulnerable());
         Play.Commands("wait 3.5");
@@ -86,12 +81,12 @@ public class PanelsTests
         Play.Commands("wait 2");
         Assert.Equal(x, flock.position.x);
 
-        Assert.Equal("3", Line(Play.Commands("click Resume", "wait 0.5", "show"), "Countdown"));
-        Assert.Equal("2", Line(Play.Commands("wait 1", "show"), "Countdown"));
-        Assert.Equal("1", Line(Play.Commands("wait 1", "show"), "Countdown"));
+        Assert.Equal("3", Play.Line(Play.Commands("click Resume", "wait 0.5", "show"), "Countdown"));
+        Assert.Equal("2", Play.Line(Play.Commands("wait 1", "show"), "Countdown"));
+        Assert.Equal("1", Play.Line(Play.Commands("wait 1", "show"), "Countdown"));
         shown = Play.Commands("wait 1", "show");
         Assert.DoesNotContain("Countdown", shown);
-        Assert.Equal("Pause", Line(shown, "buttons"));
+        Assert.Equal("Pause", Play.Line(shown, "buttons"));
         Assert.Equal(1, Time.timeScale);
 
         Assert.Contains("buttons: Resume, PauseMenu", Play.Commands("pause", "show"));
@@ -106,17 +101,17 @@ public class PanelsTests
         DataManager.Instance.lastGiftOpened = UnbiasedTime.Instance.UtcNow().Ticks;
         string shown = GameOver();
         Assert.DoesNotContain("GiftTimer", shown);
-        Assert.Equal("+10  $", Line(shown, "CoinsMissing"));
+        Assert.Equal("+10  $", Play.Line(shown, "CoinsMissing"));
         Assert.DoesNotContain("OpenLottery", shown);
 
         shown = Play.Commands("click WatchAd", "wait 2", "show");
-        Assert.Equal("110", Line(shown, "Coins"));
+        Assert.Equal("110", Play.Line(shown, "Coins"));
         Assert.DoesNotContain("CoinsMissing", shown);
-        Assert.Contains("OpenLottery", Line(shown, "buttons"));
+        Assert.Contains("OpenLottery", Play.Line(shown, "buttons"));
 
         Play.Commands("click Restart");
         shown = GameOver();
-        Assert.Contains("00:0", Line(shown, "GiftTimer"));
+        Assert.Contains("00:0", Play.Line(shown, "GiftTimer"));
         Assert.DoesNotContain("FreeCoins", shown);
         Assert.DoesNotContain("WatchAd", shown);
     }
@@ -131,8 +126,8 @@ public class PanelsTests
             string over = GameOver();
             if (game == 2)
             {
-                Assert.Equal(LocalizationManager.instance.GetWord("freecoins"), Line(over, "GiftTimer"));
-                Assert.Equal("+100  $", Line(over, "CoinsMissing"));
+                Assert.Equal(LocalizationManager.instance.GetWord("freecoins"), Play.Line(over, "GiftTimer"));
+                Assert.Equal("+100  $", Play.Line(over, "CoinsMissing"));
                 Assert.Contains("FreeCoins", over);
             }
             Assert.DoesNotContain("RateApp", over);
@@ -142,8 +137,8 @@ public class PanelsTests
         string shown = GameOver();
         Assert.Contains("RateApp", shown);
         Assert.DoesNotContain("OpenLottery", shown);
-        Assert.Equal(LocalizationManager.instance.GetWord("bundleinfo"), Line(shown, "UpsaleName"));
-        Assert.Equal("0.99 €", Line(shown, "UpsalePrice"));
+        Assert.Equal(LocalizationManager.instance.GetWord("bundleinfo"), Play.Line(shown, "UpsaleName"));
+        Assert.Equal("0.99 €", Play.Line(shown, "UpsalePrice"));
 
         int locked = DataManager.Instance.GetLockedCharacters().Count;
         shown = Play.Commands("click Buy", "wait 1", "show");

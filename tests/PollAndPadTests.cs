@@ -7,11 +7,6 @@ using Xunit;
 // Jobs 18 (the Brexit poll in the England world) and 20 (game controllers and input-method detection).
 public class PollAndPadTests
 {
-    static string Line(string shown, string name)
-    {
-        return shown.Split('\n').First(l => l.StartsWith(name + ": ")).Substring(name.Length + 2).Trim();
-    }
-
     [Fact]
     public void EnglandRunCountsFlagsGivesAVerdictAndSavesAndPostsTotals()
     {
@@ -21,24 +16,24 @@ public class PollAndPadTests
         Pilot.Fly(60, ItemType.FlagUK, () => poll.currentPlayUK + poll.currentPlayEU > 0);
         string shown = Play.Commands("show");
         Assert.True(poll.currentPlayUK + poll.currentPlayEU > 0, "no flag");
-        Assert.Equal(poll.currentPlayUK.ToString(), Line(shown, "VotesUK"));
-        Assert.Equal(poll.currentPlayEU.ToString(), Line(shown, "VotesEU"));
-        Assert.Equal("", Line(shown, "PollResult"));
+        Assert.Equal(poll.currentPlayUK.ToString(), Play.Line(shown, "VotesUK"));
+        Assert.Equal(poll.currentPlayEU.ToString(), Play.Line(shown, "VotesEU"));
+        Assert.Equal("", Play.Line(shown, "PollResult"));
 
         // Stop tapping until the game is over.
         Play.Commands("release");
         for (int i = 0; i < 120 && !shown.Contains("Restart"); i++)
             shown = Play.Commands("click RessurectSkip", "wait 0.5", "show");
         int uk = poll.currentPlayUK, eu = poll.currentPlayEU;
-        Assert.NotEqual("", Line(shown, "PollResult"));
+        Assert.NotEqual("", Play.Line(shown, "PollResult"));
         Assert.Contains("ReportScore LEADERBOARD_FLAGS_UK_ID_PLACEHOLDER " + uk, Social.Recorded);
         Assert.Contains("ReportScore LEADERBOARD_FLAGS_EU_ID_PLACEHOLDER " + eu, Social.Recorded);
         Play.Commands("quit");
 
         shown = Play.Run(dir, "wait 5", "show");
         Assert.Equal(uk, DataManager.Instance.brexitUK);
-        Assert.Equal(uk.ToString(), Line(shown, "VotesUK"));
-        Assert.Equal(eu.ToString(), Line(shown, "VotesEU"));
+        Assert.Equal(uk.ToString(), Play.Line(shown, "VotesUK"));
+        Assert.Equal(eu.ToString(), Play.Line(shown, "VotesEU"));
     }
 
     [Fact]

@@ -7,11 +7,6 @@ using Xunit;
 // Job 5: the tutorial on the first launch.
 public class TutorialTests
 {
-    static string Line(string shown, string name)
-    {
-        return shown.Split('\n').First(l => l.StartsWith(name + ": ")).Substring(name.Length + 2).Trim();
-    }
-
     [Fact]
     public void FirstLaunchPlaysThePopupsInTurnAndTheNextRunIsSingleplayer()
     {
@@ -23,7 +18,7 @@ public class TutorialTests
         {
             if (Regex.IsMatch(shown, @"buttons:.*\bContinue\b"))
             {
-                seen.Add(Line(shown, "TutorialText"));
+                seen.Add(Play.Line(shown, "TutorialText"));
                 Play.Commands("click Continue", "hold");
                 if (seen.Last() == LocalizationManager.instance.GetWord("t_death"))
                     Assert.Equal(4, Object.FindObjectsOfType<Player>().Count(p => p.active));
