@@ -70,6 +70,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
+			foreach (GameObject go in objects) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
 			objects.Clear(); destroyQueue.Clear(); invokes.Clear(); coroutines.Clear();
 			buildingAsset = suppress = 0;
 		}
