@@ -32,59 +32,12 @@ namespace Host
             manager.playerRed = Member(PlayerColour.Red, Vector3.zero, true);
             manager.playerYellow = Member(PlayerColour.Yellow, new Vector3(0.3f, 0.3f, 0), false);
 
-            // The camera rides with the flock.
-            var camera = Ui.Camera("Main Camera", go.transform);
-            camera.transform.localPosition = new Vector3(2, 0, -10);
-            camera.gameObject.AddComponent<Skybox>();
-            camera.gameObject.AddComponent<CameraShake>();
-            camera.gameObject.AddComponent<ColorCorrectionCurves>();
-            camera.gameObject.AddComponent<GetRGBFromPlayer>();
-            camera.gameObject.AddComponent<SetupSkybox>().skyboxes = Skyboxes();
-
-            var obstacles = Ui.Make<ObstacleSpawner>("ObstacleSpawner", go.transform);
-            obstacles.probabilityFirstPlay = Ui.Csv("ObstaclesFirstPlay");
-            obstacles.probabilityChanges = new[] { Ui.Csv("Obstacles1"), Ui.Csv("Obstacles2") };
-            obstacles.obstaclePrefabs = Prefabs.Obstacles();
-            obstacles.spawnPoints = new[] { Ui.Obj("SpawnPoint", obstacles.transform).transform };
-            obstacles.spawnPoints[0].localPosition = new Vector3(16, 0, 0);
-            obstacles.materialsObstacle = new ObstacleSpawner.ColourMaterialPrefab();
-            obstacles.materialsRecolourer = new ObstacleSpawner.ColourMaterialPrefab();
-            foreach (var colour in Prefabs.Colours)
-            {
-                obstacles.materialsObstacle.indexer.Add(colour);
-                obstacles.materialsObstacle.values.Add(Prefabs.Mat("Obstacle" + colour));
-                obstacles.materialsRecolourer.indexer.Add(colour);
-                obstacles.materialsRecolourer.values.Add(Prefabs.Mat("Recolourer" + colour));
-            }
-
-            var items = Ui.Make<CollectibleSpawner>("CollectibleSpawner", go.transform);
-            items.probabilityFirstPlay = Ui.Csv("CollectiblesFirstPlay");
-            items.probabilityChanges = new[] { Ui.Csv("Collectibles1"), Ui.Csv("Collectibles2") };
-            items.patterns = Prefabs.Patterns();
-            items.distanceForward = 16;
-            items.distanceRange = new FloatRange(4, 7);
-            var first = Prefabs.NewPattern("FirstItems", items.transform, 1, Vector3.zero, Vector3.right, Vector3.right * 2);
+            RunParts(go.transform, 2000);
+            var items = go.transform.Find("CollectibleSpawner");
+            var first = Prefabs.NewPattern("FirstItems", items, 1, Vector3.zero, Vector3.right, Vector3.right * 2);
             first.transform.localPosition = new Vector3(6, 0, 0);
             first.isFixedType = true;
             first.whatToSpawn = ItemType.Expander;
-
-            var kill = Ui.Obj("KillZone", go.transform);
-            kill.tag = "KillZone";
-            kill.transform.localPosition = new Vector3(-12, 0, 0);
-            Prefabs.Box(kill, new Vector3(1, 2000, 10));
-            var counter = Ui.Make<CountObstacles>("ObstacleCounter", go.transform);
-            counter.transform.localPosition = new Vector3(-2, 0, 0);
-            Prefabs.Box(counter.gameObject, new Vector3(0.5f, 2000, 10));
-            var missiles = Ui.Make<MissileTrigger>("MissileTrigger", go.transform);
-            missiles.offset = new Vector3(3, 0, 0);
-            Prefabs.Box(missiles.gameObject, new Vector3(1, 2000, 10));
-
-            foreach (var colour in Prefabs.Colours)
-            {
-                var burst = Ui.Obj("Burst" + colour);
-                burst.AddComponent<EllipsoidParticleEmitter>();
-                burst.AddComponent<BurstParticlesOnDeath>().colour = colour;
-            }
 
             var canvas = Ui.Canvas("GameCanvas");
             manager.counter = Ui.Label("Score", canvas.transform, "0");
@@ -100,6 +53,60 @@ namespace Host
             quests.soundCoins = Ui.Make<AudioSource>("QuestCoinsSound", quests.transform);
             quests.questTutorialPrefab = Engine.Asset(QuestTutorial);
             return manager;
+        }
+
+        // What moves with the players' manager in both game scenes: the camera, the spawners, the kill zone,
+        // the counters of passed obstacles and missiles (height tall), and the bursts of lost players.
+        static void RunParts(Transform manager, float height)
+        {
+            var camera = Ui.Camera("Main Camera", manager);
+            camera.transform.localPosition = new Vector3(2, 0, -10);
+            camera.gameObject.AddComponent<Skybox>();
+            camera.gameObject.AddComponent<CameraShake>();
+            camera.gameObject.AddComponent<ColorCorrectionCurves>();
+            camera.gameObject.AddComponent<GetRGBFromPlayer>();
+            camera.gameObject.AddComponent<SetupSkybox>().skyboxes = Skyboxes();
+
+            var obstacles = Ui.Make<ObstacleSpawner>("ObstacleSpawner", manager);
+            obstacles.probabilityFirstPlay = Ui.Csv("ObstaclesFirstPlay");
+            obstacles.probabilityChanges = new[] { Ui.Csv("Obstacles1"), Ui.Csv("Obstacles2") };
+            obstacles.obstaclePrefabs = Prefabs.Obstacles();
+            obstacles.spawnPoints = new[] { Ui.Obj("SpawnPoint", obstacles.transform).transform };
+            obstacles.spawnPoints[0].localPosition = new Vector3(16, 0, 0);
+            obstacles.materialsObstacle = new ObstacleSpawner.ColourMaterialPrefab();
+            obstacles.materialsRecolourer = new ObstacleSpawner.ColourMaterialPrefab();
+            foreach (var colour in Prefabs.Colours)
+            {
+                obstacles.materialsObstacle.indexer.Add(colour);
+                obstacles.materialsObstacle.values.Add(Prefabs.Mat("Obstacle" + colour));
+                obstacles.materialsRecolourer.indexer.Add(colour);
+                obstacles.materialsRecolourer.values.Add(Prefabs.Mat("Recolourer" + colour));
+            }
+
+            var items = Ui.Make<CollectibleSpawner>("CollectibleSpawner", manager);
+            items.probabilityFirstPlay = Ui.Csv("CollectiblesFirstPlay");
+            items.probabilityChanges = new[] { Ui.Csv("Collectibles1"), Ui.Csv("Collectibles2") };
+            items.patterns = Prefabs.Patterns();
+            items.distanceForward = 16;
+            items.distanceRange = new FloatRange(4, 7);
+
+            var kill = Ui.Obj("KillZone", manager);
+            kill.tag = "KillZone";
+            kill.transform.localPosition = new Vector3(-12, 0, 0);
+            Prefabs.Box(kill, new Vector3(1, height, 10));
+            var counter = Ui.Make<CountObstacles>("ObstacleCounter", manager);
+            counter.transform.localPosition = new Vector3(-2, 0, 0);
+            Prefabs.Box(counter.gameObject, new Vector3(0.5f, height, 10));
+            var missiles = Ui.Make<MissileTrigger>("MissileTrigger", manager);
+            missiles.offset = new Vector3(3, 0, 0);
+            Prefabs.Box(missiles.gameObject, new Vector3(1, height, 10));
+
+            foreach (var colour in Prefabs.Colours)
+            {
+                var burst = Ui.Obj("Burst" + colour);
+                burst.AddComponent<EllipsoidParticleEmitter>();
+                burst.AddComponent<BurstParticlesOnDeath>().colour = colour;
+            }
         }
 
         // A flock member; red starts active, the others join when items of their colour are collected.

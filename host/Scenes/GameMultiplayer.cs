@@ -28,7 +28,7 @@ namespace Host
             manager.playerRed = Floater(3, PlayerColour.Red, new Vector3(0, 1, 0));
             manager.playerYellow = Floater(4, PlayerColour.Yellow, new Vector3(0, -1, 0));
             Ui.Make<InputMethodListener>("InputMethodListener");
-            RunParts(go.transform);
+            RunParts(go.transform, 40);
             // The floor and the ceiling: grey, so every player who touches them is lost. Their Obstacle is
             // switched off, being no pooled obstacle: loading a scene returns those to their pool.
             foreach (float y in new[] { -7f, 7f })
@@ -146,62 +146,6 @@ namespace Host
             player.audioUp.loop = player.audioDown.loop = true;
             player.materialInvulnerable = Prefabs.Mat("Invulnerable");
             return player;
-        }
-
-        // What moves with the players' manager in both game scenes: the camera, the spawners, the kill zone,
-        // the counters of passed obstacles and missiles, and the bursts of lost players.
-        static void RunParts(Transform manager)
-        {
-            var camera = Ui.Make<Camera>("Main Camera", manager);
-            camera.tag = "MainCamera";
-            camera.transform.localPosition = new Vector3(2, 0, -10);
-            camera.gameObject.AddComponent<Skybox>();
-            camera.gameObject.AddComponent<AudioListener>();
-            camera.gameObject.AddComponent<CameraShake>();
-            camera.gameObject.AddComponent<UnityStandardAssets.ImageEffects.ColorCorrectionCurves>();
-            camera.gameObject.AddComponent<GetRGBFromPlayer>();
-            camera.gameObject.AddComponent<SetupSkybox>().skyboxes = Skyboxes();
-
-            var obstacles = Ui.Make<ObstacleSpawner>("ObstacleSpawner", manager);
-            obstacles.probabilityFirstPlay = Ui.Csv("ObstaclesFirstPlay");
-            obstacles.probabilityChanges = new[] { Ui.Csv("Obstacles1"), Ui.Csv("Obstacles2") };
-            obstacles.obstaclePrefabs = Prefabs.Obstacles();
-            obstacles.spawnPoints = new[] { Ui.Obj("SpawnPoint", obstacles.transform).transform };
-            obstacles.spawnPoints[0].localPosition = new Vector3(16, 0, 0);
-            obstacles.materialsObstacle = new ObstacleSpawner.ColourMaterialPrefab();
-            obstacles.materialsRecolourer = new ObstacleSpawner.ColourMaterialPrefab();
-            foreach (var colour in Prefabs.Colours)
-            {
-                obstacles.materialsObstacle.indexer.Add(colour);
-                obstacles.materialsObstacle.values.Add(Prefabs.Mat("Obstacle" + colour));
-                obstacles.materialsRecolourer.indexer.Add(colour);
-                obstacles.materialsRecolourer.values.Add(Prefabs.Mat("Recolourer" + colour));
-            }
-
-            var items = Ui.Make<CollectibleSpawner>("CollectibleSpawner", manager);
-            items.probabilityFirstPlay = Ui.Csv("CollectiblesFirstPlay");
-            items.probabilityChanges = new[] { Ui.Csv("Collectibles1"), Ui.Csv("Collectibles2") };
-            items.patterns = Prefabs.Patterns();
-            items.distanceForward = 16;
-            items.distanceRange = new FloatRange(4, 7);
-
-            var kill = Ui.Obj("KillZone", manager);
-            kill.tag = "KillZone";
-            kill.transform.localPosition = new Vector3(-12, 0, 0);
-            Prefabs.Box(kill, new Vector3(1, 40, 10));
-            var counter = Ui.Make<CountObstacles>("ObstacleCounter", manager);
-            counter.transform.localPosition = new Vector3(-2, 0, 0);
-            Prefabs.Box(counter.gameObject, new Vector3(0.5f, 40, 10));
-            var missiles = Ui.Make<MissileTrigger>("MissileTrigger", manager);
-            missiles.offset = new Vector3(3, 0, 0);
-            Prefabs.Box(missiles.gameObject, new Vector3(1, 40, 10));
-
-            foreach (var colour in Prefabs.Colours)
-            {
-                var burst = Ui.Obj("Burst" + colour);
-                burst.AddComponent<EllipsoidParticleEmitter>();
-                burst.AddComponent<BurstParticlesOnDeath>().colour = colour;
-            }
         }
     }
 }
