@@ -6,13 +6,12 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+	public enum RuntimePlatform { OSXPlayer = 1, IPhonePlayer = 8, Android = 11 }
 
 	public static class Application
 	{
 		public static string persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".floaties");
 		public static RuntimePlatform platform = RuntimePlatform.Android;
-		public static bool isEditor => false;
 		public static void OpenURL(string url) => Engine.OpenedURLs.Add(url);
 		public static void Quit() => Engine.QuitRequested = true;
 	}
@@ -20,11 +19,8 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) => Console.Error.WriteLine(message);
-		public static void Log(object message, Object context) => Log(message);
 		public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
-		public static void LogWarning(object message, Object context) => LogWarning(message);
 		public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
-		public static void LogError(object message, Object context) => LogError(message);
 		public static void LogException(Exception exception) => Console.Error.WriteLine("Exception: " + exception);
 	}
 
@@ -53,14 +49,9 @@ namespace UnityEngine
 		}
 
 		public static void SetInt(string key, int value) => Values[key] = value;
-		public static void SetFloat(string key, float value) => Values[key] = value;
 		public static void SetString(string key, string value) => Values[key] = value;
 		public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-		public static float GetFloat(string key, float defaultValue = 0) => Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
 		public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-		public static bool HasKey(string key) => Values.ContainsKey(key);
-		public static void DeleteKey(string key) => Values.Remove(key);
-		public static void DeleteAll() => Values.Clear();
 		public static void Save()
 		{
 			if (values == null) return;
@@ -76,7 +67,6 @@ namespace UnityEngine
 	{
 		public string text { get; }
 		public TextAsset(string text) { this.text = text; }
-		public TextAsset() : this("") { }
 	}
 
 	public static class Resources
@@ -112,7 +102,6 @@ namespace UnityEngine
 
 	public struct LayerMask
 	{
-		public int value;
 		static readonly List<string> names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
 		// names the project's layer settings would hold get the next free user layer (8 up) when first asked for
 		public static int NameToLayer(string layerName)
@@ -123,8 +112,6 @@ namespace UnityEngine
 			names.Add(layerName);
 			return names.Count - 1;
 		}
-		public static implicit operator int(LayerMask m) => m.value;
-		public static implicit operator LayerMask(int v) => new LayerMask { value = v };
 	}
 
 	public class Camera : Behaviour
@@ -132,7 +119,6 @@ namespace UnityEngine
 
 		public float fieldOfView = 60, orthographicSize = 5, nearClipPlane = 0.3f;
 		public bool orthographic;
-		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0);
 		public Rect rect = new Rect(0, 0, 1, 1);
 		public RenderTexture targetTexture;
 		// rendering is not rebuilt: a render leaves the target texture blank
@@ -158,9 +144,6 @@ namespace UnityEngine
 		}
 		public Vector3 ScreenToViewportPoint(Vector3 s) =>
 			new Vector3((s.x - rect.x * Screen.width) / (rect.width * Screen.width), (s.y - rect.y * Screen.height) / (rect.height * Screen.height), s.z);
-		public Vector3 ViewportToScreenPoint(Vector3 v) =>
-			new Vector3(v.x * rect.width * Screen.width + rect.x * Screen.width, v.y * rect.height * Screen.height + rect.y * Screen.height, v.z);
-		public Vector3 WorldToScreenPoint(Vector3 p) => ViewportToScreenPoint(WorldToViewportPoint(p));
 		public Ray ScreenPointToRay(Vector3 s)
 		{
 			Vector3 v = ScreenToViewportPoint(s);
@@ -183,8 +166,7 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1;
+		public Type m_Type0;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
 	}
 }

@@ -15,7 +15,7 @@ namespace UnityEngine
 		JoystickButton6, JoystickButton7, JoystickButton8, JoystickButton9
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Stationary }
 
 	public struct Touch
 	{
@@ -25,7 +25,7 @@ namespace UnityEngine
 		public float deltaTime;
 	}
 
-	public enum EventType { MouseDown = 0, MouseUp = 1, KeyDown = 4, KeyUp = 5, Repaint = 7, Layout = 8 }
+	public enum EventType { MouseDown = 0, KeyDown = 4, KeyUp = 5, Repaint = 7 }
 
 	public class Event
 	{
@@ -33,14 +33,13 @@ namespace UnityEngine
 		public EventType type;
 		public KeyCode keyCode;
 		public bool isKey => type == EventType.KeyDown || type == EventType.KeyUp;
-		public bool isMouse => type == EventType.MouseDown || type == EventType.MouseUp;
 	}
 
 	public static class Input
 	{
-		static HashSet<int> mouse = new HashSet<int>(), mouseDown = new HashSet<int>(), mouseUp = new HashSet<int>();
-		static HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
-		static HashSet<string> buttons = new HashSet<string>(), buttonsDown = new HashSet<string>(), buttonsUp = new HashSet<string>();
+		static HashSet<int> mouse = new HashSet<int>(), mouseDown = new HashSet<int>();
+		static HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>();
+		static HashSet<string> buttons = new HashSet<string>(), buttonsDown = new HashSet<string>();
 		static Dictionary<string, float> axes = new Dictionary<string, float>();
 		static string[] joysticks = new string[0];
 		static Touch[] touchList = new Touch[0];
@@ -48,40 +47,27 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get; private set; }
 		public static bool GetMouseButton(int button) => mouse.Contains(button);
 		public static bool GetMouseButtonDown(int button) => mouseDown.Contains(button);
-		public static bool GetMouseButtonUp(int button) => mouseUp.Contains(button);
 		public static bool GetKey(KeyCode key) => keys.Contains(key);
-		public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
-		public static bool GetKeyUp(KeyCode key) => keysUp.Contains(key);
-		public static bool GetKey(string name) => keys.Any(k => KeyName(k) == name);
-		public static bool GetKeyDown(string name) => keysDown.Any(k => KeyName(k) == name);
-		public static bool GetKeyUp(string name) => keysUp.Any(k => KeyName(k) == name);
 		public static bool GetButton(string name) => buttons.Contains(name);
 		public static bool GetButtonDown(string name) => buttonsDown.Contains(name);
-		public static bool GetButtonUp(string name) => buttonsUp.Contains(name);
 		public static float GetAxis(string name) => axes.TryGetValue(name, out float v) ? v : 0;
-		public static float GetAxisRaw(string name) => GetAxis(name);
 		public static string[] GetJoystickNames() => (string[])joysticks.Clone();
 		public static int touchCount => touchList.Length;
 		public static Touch GetTouch(int index) => touchList[index];
 		public static Touch[] touches => (Touch[])touchList.Clone();
-		public static bool anyKey => keys.Count > 0 || mouse.Count > 0 || buttons.Count > 0;
-		public static bool anyKeyDown => keysDown.Count > 0 || mouseDown.Count > 0 || buttonsDown.Count > 0;
-
-		static string KeyName(KeyCode k) => k >= KeyCode.Alpha0 && k <= KeyCode.Alpha9 ? ((int)k - 48).ToString() : k.ToString().ToLowerInvariant();
 
 		// setters for the host and tests (not Unity API)
-		public static void SetMouseButton(int button, bool down) => Set(mouse, mouseDown, mouseUp, button, down);
+		public static void SetMouseButton(int button, bool down) => Set(mouse, mouseDown, button, down);
 		public static void SetMousePosition(Vector3 position) => mousePosition = position;
-		public static void SetKey(KeyCode key, bool down) => Set(keys, keysDown, keysUp, key, down);
-		public static void SetButton(string name, bool down) => Set(buttons, buttonsDown, buttonsUp, name, down);
-		public static void SetAxis(string name, float value) => axes[name] = value;
+		public static void SetKey(KeyCode key, bool down) => Set(keys, keysDown, key, down);
+		public static void SetButton(string name, bool down) => Set(buttons, buttonsDown, name, down);
 		public static void SetJoystickNames(params string[] names) => joysticks = names;
 		public static void SetTouches(params Touch[] touches) => touchList = touches;
 
-		static void Set<T>(HashSet<T> held, HashSet<T> down, HashSet<T> up, T item, bool pressed)
+		static void Set<T>(HashSet<T> held, HashSet<T> down, T item, bool pressed)
 		{
 			if (pressed && held.Add(item)) down.Add(item);
-			if (!pressed && held.Remove(item)) up.Add(item);
+			if (!pressed) held.Remove(item);
 		}
 
 		internal static Event GuiEvent()
@@ -93,7 +79,7 @@ namespace UnityEngine
 
 		internal static void EndFrame()
 		{
-			mouseDown.Clear(); mouseUp.Clear(); keysDown.Clear(); keysUp.Clear(); buttonsDown.Clear(); buttonsUp.Clear();
+			mouseDown.Clear(); keysDown.Clear(); buttonsDown.Clear();
 		}
 
 		internal static void Reset()

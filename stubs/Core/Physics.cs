@@ -10,8 +10,7 @@ namespace UnityEngine
 	[Flags]
 	public enum RigidbodyConstraints
 	{
-		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-		FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+		FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16
 	}
 
 	public class Rigidbody : Component
@@ -23,7 +22,6 @@ namespace UnityEngine
 		internal Vector3 torque;
 
 		public Vector3 position { get => transform.position; set => transform.position = value; }
-		public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
 		public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddForce(new Vector3(x, y, z), mode);
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
 		{
@@ -95,7 +93,7 @@ namespace UnityEngine
 		}
 	}
 
-	public struct JointLimits { public float min, max, bounciness; }
+	public struct JointLimits { public float min, max; }
 
 	// joints are stored, with no effect on the simulation
 	public class Joint : Component
@@ -105,15 +103,12 @@ namespace UnityEngine
 		public bool autoConfigureConnectedAnchor = true;
 	}
 	public class SpringJoint : Joint { public float spring = 10, damper = 0.2f, minDistance, maxDistance; }
-	public class HingeJoint : Joint { public JointLimits limits; public bool useLimits; }
+	public class HingeJoint : Joint { public JointLimits limits; }
 
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point;
-		public float distance;
 		public Transform transform => collider?.transform;
-		public Rigidbody rigidbody => collider?.attachedRigidbody;
 	}
 
 	public static class Physics
@@ -171,11 +166,10 @@ namespace UnityEngine
 				if ((layerMask & (1 << c.go.layer)) != 0 && Hit(c.bounds, ray, out float d) && d <= best)
 				{
 					best = d;
-					hitInfo = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };
+					hitInfo = new RaycastHit { collider = c };
 				}
 			return hitInfo.collider != null;
 		}
-		public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Raycast(ray, out _, maxDistance, layerMask);
 
 		// slab test of a ray against a box
 		static bool Hit(Bounds b, Ray r, out float dist)

@@ -12,7 +12,7 @@ namespace UnityEngine
 		public bool IsName(string name) => Animator.StringToHash(name) == hash;
 	}
 
-	public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
+	public enum AnimatorUpdateMode { Normal, UnscaledTime }
 
 	public class Animator : Behaviour
 	{
@@ -31,9 +31,7 @@ namespace UnityEngine
 
 		public void SetFloat(string name, float value) => parameters[StringToHash(name)] = value;
 		public void SetFloat(int id, float value) => parameters[id] = value;
-		public float GetFloat(string name) => parameters.TryGetValue(StringToHash(name), out object v) ? (float)v : 0;
 		public void SetInteger(string name, int value) => parameters[StringToHash(name)] = value;
-		public int GetInteger(string name) => parameters.TryGetValue(StringToHash(name), out object v) ? (int)v : 0;
 		public void SetBool(string name, bool value) => parameters[StringToHash(name)] = value;
 		public bool GetBool(string name) => parameters.TryGetValue(StringToHash(name), out object v) && (bool)v;
 

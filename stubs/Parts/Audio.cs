@@ -4,7 +4,7 @@ using UnityEngine.Audio;
 
 namespace UnityEngine
 {
-	public enum AudioRolloffMode { Logarithmic, Linear, Custom }
+	public enum AudioRolloffMode { }
 
 	public sealed class AudioClip : Object
 	{
@@ -60,7 +60,6 @@ namespace UnityEngine.Audio
 			return s;
 		}
 		public bool SetFloat(string name, float value) { parameters[name] = value; return true; }
-		public bool GetFloat(string name, out float value) => parameters.TryGetValue(name, out value);
 	}
 
 	public sealed class AudioMixerSnapshot : Object

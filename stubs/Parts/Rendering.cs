@@ -22,14 +22,12 @@ namespace UnityEngine
 		public void SetColor(string name, Color value) => properties[name] = value;
 		public Color GetColor(string name) => properties.TryGetValue(name, out object v) ? (Color)v : Color.white;
 		public void SetFloat(string name, float value) => properties[name] = value;
-		public float GetFloat(string name) => properties.TryGetValue(name, out object v) ? (float)v : 0;
 	}
 
 	public class Renderer : Component
 	{
 		[SerializeField] Material[] shared = new Material[0];
 		bool instanced;
-		public bool enabled = true;
 
 		public Material[] sharedMaterials { get => (Material[])shared.Clone(); set { shared = (Material[])value.Clone(); instanced = false; } }
 		// As in Unity, .material gives this renderer its own copies of its materials.
@@ -89,7 +87,7 @@ namespace UnityEngine
 		public Rect pixelInset;
 	}
 
-	public enum ParticleSystemCurveMode { Constant, Curve, TwoCurves, TwoConstants }
+	public enum ParticleSystemCurveMode { Constant }
 
 	public sealed class ParticleSystem : Component
 	{
@@ -123,7 +121,7 @@ namespace UnityEngine
 		public void Emit() => bursts++;
 	}
 
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+	public enum TextureFormat { RGBA32 = 4, ARGB32 = 5 }
 
 	public class Texture : Object
 	{

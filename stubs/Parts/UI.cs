@@ -14,7 +14,6 @@ namespace UnityEngine
 	public sealed class CanvasGroup : Behaviour
 	{
 		public float alpha = 1;
-		public bool interactable = true;
 	}
 }
 
