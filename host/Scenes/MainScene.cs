@@ -56,11 +56,15 @@ namespace Host
             Panel("Statistics", canvas, menu, StatisticsPanel);
             Panel("Credits", canvas, menu, CreditsPanel);
             Panel("Quit", canvas, menu, panel => Ui.Button("Exit", panel, Ui.Add<QuitPopup>(panel.gameObject).Exit));
+            var click = Ui.Add<UIClick>(menu.gameObject);
+            foreach (Button button in menu.gameObject.GetComponentsInChildren<Button>(true))
+                button.onClick.AddPersistentListener(click.SoundClick);
 
             // In-game HUD and pause
             var hud = Ui.Obj("HUD", canvas).transform;
             hud.gameObject.SetActive(false);
             gameUI.HUD = hud.gameObject;
+            Ui.Add<CollectibleImageSwitcher>(Ui.Image("HudItem", hud).gameObject);
             var pausePanel = Ui.Obj("PausePanel", canvas);
             pausePanel.SetActive(false);
             var pause = Ui.Add<Pause>(pausePanel);
