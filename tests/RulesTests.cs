@@ -44,6 +44,7 @@ public class RulesTests
     [Fact]
     public void SingletonKeepsTheFirstAndDestroysALaterDuplicate()
     {
+        Host.Game.Quit(); // ends a game an earlier test left running, as its process would
         Engine.Reset();
         var first = new GameObject("first").AddComponent<FirstKept>();
         var second = new GameObject("second").AddComponent<FirstKept>();
@@ -58,6 +59,7 @@ public class RulesTests
     public void EncryptedPrefsRefuseATamperedValue()
     {
         Application.persistentDataPath = Play.NewDataDir();
+        Host.Game.Quit(); // ends a game an earlier test left running, as its process would
         Engine.Reset();
         EncryptedPlayerPrefs.SetInt("balance", 50);
         Assert.Equal(50, EncryptedPlayerPrefs.GetInt("balance", 0));
