@@ -112,6 +112,16 @@ namespace Host
         // A flock member; red starts active, the others join when items of their colour are collected.
         static PlayerSingle Member(PlayerColour colour, Vector3 position, bool playsSound)
         {
+            var player = Member<PlayerSingle>(colour, position, playsSound);
+            var trail = Ui.Make<TrailRenderer>("Trail", player.transform);
+            trail.sharedMaterials = new[] { Prefabs.Mat("Trail") };
+            trail.gameObject.AddComponent<PlaneTrail>();
+            return player;
+        }
+
+        // A player of either game: a floating body in its colour, with its sounds.
+        static T Member<T>(PlayerColour colour, Vector3 position, bool playsSound) where T : Player
+        {
             var go = Ui.Obj("Player" + colour);
             go.tag = "Player";
             go.transform.position = position;
@@ -119,7 +129,7 @@ namespace Host
             body.useGravity = false;
             body.mass = 0.1f;
             go.AddComponent<SphereCollider>().radius = 0.35f;
-            var player = go.AddComponent<PlayerSingle>();
+            var player = go.AddComponent<T>();
             player.colour = colour;
             player.accelerationRange = new FloatRange(0.5f, 0.7f);
             player.flyStraightTime = 3;
@@ -129,9 +139,6 @@ namespace Host
             player.audioUp = Prefabs.Sound(go, "Up");
             player.audioUp.loop = player.audioDown.loop = true;
             player.materialInvulnerable = Prefabs.Mat("Invulnerable");
-            var trail = Ui.Make<TrailRenderer>("Trail", go.transform);
-            trail.sharedMaterials = new[] { Prefabs.Mat("Trail") };
-            trail.gameObject.AddComponent<PlaneTrail>();
             return player;
         }
 

@@ -127,24 +127,8 @@ namespace Host
         // A player of the multiplayer game: the character of its number, in its colour.
         static PlayerMulti Floater(int number, PlayerColour colour, Vector3 position)
         {
-            var go = Ui.Obj("Player" + colour);
-            go.tag = "Player";
-            go.transform.position = position;
-            var body = go.AddComponent<Rigidbody>();
-            body.useGravity = false;
-            body.mass = 0.1f;
-            go.AddComponent<SphereCollider>().radius = 0.35f;
-            var player = go.AddComponent<PlayerMulti>();
+            var player = Member<PlayerMulti>(colour, position, true);
             player.playerNo = number;
-            player.colour = colour;
-            player.accelerationRange = new FloatRange(0.5f, 0.7f);
-            player.flyStraightTime = 3;
-            player.thisPlaysSound = true;
-            player.audioDeath = Prefabs.Sound(go, "Death");
-            player.audioDown = Prefabs.Sound(go, "Down");
-            player.audioUp = Prefabs.Sound(go, "Up");
-            player.audioUp.loop = player.audioDown.loop = true;
-            player.materialInvulnerable = Prefabs.Mat("Invulnerable");
             return player;
         }
     }
