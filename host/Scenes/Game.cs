@@ -16,17 +16,8 @@ namespace Host
         // the spawners, the kill zone and the counters; the members fly beside it at the same speed.
         static PlayerManagerSingle BuildGame()
         {
-            var go = Ui.Obj("PlayerManager");
-            go.tag = "PlayerManager";
-            go.AddComponent<Rigidbody>().useGravity = false;
-            var manager = go.AddComponent<PlayerManagerSingle>();
-            manager.audioMixer = Ui.Mixer;
-            manager.blueMaterial = Prefabs.Mat("PlayerBlue");
-            manager.greenMaterial = Prefabs.Mat("PlayerGreen");
-            manager.redMaterial = Prefabs.Mat("PlayerRed");
-            manager.yellowMaterial = Prefabs.Mat("PlayerYellow");
-            manager.movementVector = new Vector3(3.5f, 0, 0);
-            manager.slowMotionSpeed = 0.3f;
+            var manager = Manager<PlayerManagerSingle>();
+            var go = manager.gameObject;
             manager.playerBlue = Member(PlayerColour.Blue, new Vector3(-0.6f, 0.3f, 0), false);
             manager.playerGreen = Member(PlayerColour.Green, new Vector3(-0.3f, -0.3f, 0), false);
             manager.playerRed = Member(PlayerColour.Red, Vector3.zero, true);
@@ -52,6 +43,23 @@ namespace Host
             quests.particles = Ui.Make<ParticleSystem>("QuestParticles", quests.transform);
             quests.soundCoins = Ui.Make<AudioSource>("QuestCoinsSound", quests.transform);
             quests.questTutorialPrefab = Engine.Asset(QuestTutorial);
+            return manager;
+        }
+
+        // The flock's manager of either game (tag PlayerManager): it moves right at movementVector.
+        static T Manager<T>() where T : PlayerManager
+        {
+            var go = Ui.Obj("PlayerManager");
+            go.tag = "PlayerManager";
+            go.AddComponent<Rigidbody>().useGravity = false;
+            var manager = go.AddComponent<T>();
+            manager.audioMixer = Ui.Mixer;
+            manager.blueMaterial = Prefabs.Mat("PlayerBlue");
+            manager.greenMaterial = Prefabs.Mat("PlayerGreen");
+            manager.redMaterial = Prefabs.Mat("PlayerRed");
+            manager.yellowMaterial = Prefabs.Mat("PlayerYellow");
+            manager.movementVector = new Vector3(3.5f, 0, 0);
+            manager.slowMotionSpeed = 0.3f;
             return manager;
         }
 

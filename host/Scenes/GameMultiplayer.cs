@@ -11,18 +11,9 @@ namespace Host
         // the input zones and touch marks, the score display and the game-over podium.
         public static void GameMultiplayer()
         {
-            var go = Ui.Obj("PlayerManager");
-            go.tag = "PlayerManager";
-            go.AddComponent<Rigidbody>().useGravity = false;
+            var manager = Manager<PlayerManagerMulti>();
+            var go = manager.gameObject;
             Prefabs.Box(go, new Vector3(4, 4, 4));
-            var manager = go.AddComponent<PlayerManagerMulti>();
-            manager.audioMixer = Ui.Mixer;
-            manager.blueMaterial = Prefabs.Mat("PlayerBlue");
-            manager.greenMaterial = Prefabs.Mat("PlayerGreen");
-            manager.redMaterial = Prefabs.Mat("PlayerRed");
-            manager.yellowMaterial = Prefabs.Mat("PlayerYellow");
-            manager.movementVector = new Vector3(3.5f, 0, 0);
-            manager.slowMotionSpeed = 0.3f;
             manager.playerBlue = Floater(1, PlayerColour.Blue, new Vector3(-1.5f, 1, 0));
             manager.playerGreen = Floater(2, PlayerColour.Green, new Vector3(-1.5f, -1, 0));
             manager.playerRed = Floater(3, PlayerColour.Red, new Vector3(0, 1, 0));
