@@ -141,6 +141,11 @@ namespace Host
                     else
                         Input.SetButton(name, down);
                     break;
+                case "axis":
+                    // The name may hold spaces (a pad's stick: axis 1_Y axis -1).
+                    float value = float.Parse(words[words.Length - 1], CultureInfo.InvariantCulture);
+                    Input.SetAxis(string.Join(" ", words, 1, words.Length - 2), value);
+                    break;
                 case "joystick":
                     string pad = line.Trim().Substring("joystick".Length).Trim();
                     Input.SetJoystickNames(pad.Length > 0 ? new[] { pad } : new string[0]);
@@ -201,8 +206,22 @@ namespace Host
             foreach (var label in Active<Text>())
                 text.AppendLine(label.name + ": " + label.text);
             text.AppendLine("buttons: " + string.Join(", ", Active<Button>().Where(b => b.interactable).Select(b => b.name)));
+            // What a player sees and hears, each line only when it lists something.
+            Line(text, "flock", Active<Player>().Where(p => p.active && p.character != null).Select(p => p.character.name.Replace("(Clone)", "")));
+            Line(text, "debuffs", Active<MyDebuff>().Where(d => d.active).Select(d => d.GetType().Name));
+            Line(text, "effects", UnityEngine.Object.FindObjectsOfType<ParticleSystem>().Where(p => p.isPlaying).Select(p => p.name));
+            Line(text, "sounds", Active<AudioSource>().Where(a => a.isPlaying).Select(a => a.clip.name));
+            Line(text, "snapshots", new[] { Ui.Mixer, Ui.MusicMixer }.Where(m => m.snapshotInForce != null).Select(m => m.snapshotInForce.name));
+            var selected = UnityEngine.EventSystems.EventSystem.current?.currentSelectedGameObject;
+            Line(text, "selected", selected != null ? new[] { selected.name } : new string[0]);
             text.Append("toggles: " + string.Join(", ", Active<Toggle>().Select(t => t.name + (t.isOn ? " on" : " off"))));
             return text.ToString();
+        }
+
+        static void Line(StringBuilder text, string name, IEnumerable<string> items)
+        {
+            if (items.Any())
+                text.AppendLine(name + ": " + string.Join(", ", items));
         }
 
         public static void Quit()

@@ -49,12 +49,12 @@ namespace Host
             return button;
         }
 
-        public static Toggle Toggle(string name, Transform parent, bool isOn, UnityAction<bool> onChange = null)
+        public static Toggle Toggle(string name, Transform parent, bool isOn, UnityAction<bool> onChange = null, UnityEventCallState state = UnityEventCallState.RuntimeOnly)
         {
             var toggle = Make<Toggle>(name, parent);
             toggle.isOn = isOn;
             if (onChange != null)
-                toggle.onValueChanged.AddPersistentListener(onChange);
+                toggle.onValueChanged.AddPersistentListener(onChange, state);
             return toggle;
         }
 

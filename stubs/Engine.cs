@@ -61,6 +61,7 @@ namespace UnityEngine
 			AndroidJavaObject.Reset();
 			EventSystems.EventSystem.Reset();
 			UniRate.Reset();
+			UnbiasedTime.Reset();
 			LocalNotification.Reset();
 		}
 	}

@@ -5,9 +5,9 @@ using Xunit;
 public class CharacterSelectionTests
 {
     [Fact]
-    public void CardShowsLevelAndAbilityAndPlayGoesToItsWorld()
+    public void CardShowsLevelAndAbilityAndPlayFliesItInItsWorld()
     {
-        Play.Run(null, "wait 4");
+        Play.Run(Pilot.PlayedBefore(character: 15), "wait 4");
         DataManager.Instance.getCharactersData(0).level = 2;
         string card = Play.Commands("click Characters", "wait 1", "click Land1Forest_1", "wait 1", "show");
         Assert.Contains("Name: Fox", card);
@@ -17,6 +17,7 @@ public class CharacterSelectionTests
 
         string menu = Play.Commands("click Play", "wait 4", "show");
         Assert.Contains("scenes: MainScene, Game, Land1Forest", menu);
+        Assert.Equal("Fox", Play.Line(menu, "flock"));
     }
 
     [Fact]

@@ -10,7 +10,7 @@ public class LotteryTests
     // Boots to the menu with coins in the save data and opens the scene as the game-over buttons do.
     static string Open(string scene, int coins)
     {
-        Play.Run(null, "wait 3");
+        Play.Run(Pilot.PlayedBefore(), "wait 3");
         DataManager.Instance.balance = coins;
         SceneManager.LoadScene(scene);
         return Play.Commands("frames 2", "show");
@@ -34,6 +34,7 @@ public class LotteryTests
 
         shown = Play.Commands("click Play", "wait 4", "show");
         Assert.EndsWith((string)row["environment"], Play.Line(shown, "scenes"));
+        Assert.Equal((string)row["prefab"], Play.Line(shown, "flock"));
         Assert.Equal((int)row["id"], EncryptedPlayerPrefs.GetInt("lastCharacter"));
     }
 
@@ -68,5 +69,15 @@ public class LotteryTests
         shown = Play.Commands("click Close", "wait 3", "show");
         Assert.InRange(LocalNotification.Scheduled.Single().delaySeconds, 290, 300);
         Assert.StartsWith("scenes: MainScene", shown);
+
+        // The next gift waits its 5 minutes of game time: withheld before, paid after.
+        Play.Die();
+        Assert.DoesNotContain("FreeCoins", Play.GameOver());
+        Play.Commands("click Restart", "wait 300");
+        Play.Die();
+        Assert.Contains("FreeCoins", Play.GameOver());
+        Play.Commands("click FreeCoins", "wait 3", "click Spin", "wait 10");
+        Assert.Equal(2, DataManager.Instance.giftsOpened);
+        Assert.True(DataManager.Instance.balance > amount);
     }
 }

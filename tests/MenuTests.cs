@@ -103,8 +103,10 @@ public class MenuTests
         EncryptedPlayerPrefs.SetInt("lastCharacter", 40);
         Play.Commands("quit");
 
-        // A new start keeps both settings; an English character plays the England track, a forest one the basic track.
-        string shown = Play.Run(dir, "wait 5", "click Settings", "show");
+        // A new start is muted and keeps both settings; an English character plays the England track, a forest one the basic track.
+        string shown = Play.Run(dir, "wait 5", "show");
+        Assert.Equal("SoundMute, MusicMute", Play.Line(shown, "snapshots"));
+        shown = Play.Commands("click Settings", "show");
         Assert.Contains("toggles: MusicOff on, SoundOff on", shown);
         Assert.Contains("scenes: MainScene, Game, Land9England", shown);
         var music = UnityEngine.Object.FindObjectOfType<MusicSource>().GetComponent<AudioSource>();

@@ -8,28 +8,15 @@ public class PanelsTests
     // Boots with one game played (no tutorial) and coins in the save data.
     static void Played(int coins)
     {
-        Play.Run(null);
-        DataManager.Instance.statsSingleplayer.gamesPlayed = 1;
+        Play.Run(Pilot.PlayedBefore());
         DataManager.Instance.balance = coins;
     }
 
-    // Starts a run and floats up until the flock is lost: the resurrection offer, or the game over.
-    static string Die()
-    {
-        string shown = Play.Commands("wait 5", "click Play", "hold");
-        for (int i = 0; i < 200 && !shown.Contains("RessurectSkip") && !shown.Contains("Restart"); i++)
-            shown = Play.Commands("wait 0.5", "show");
-        Play.Commands("release");
-        return shown;
-    }
-
-    // A run that ends: the resurrection offer is hurried along until the game-over panels show.
+    // A run that ends: the game-over panels.
     static string GameOver()
     {
-        string shown = Die();
-        for (int i = 0; i < 20 && !shown.Contains("Restart"); i++)
-            shown = Play.Commands("click RessurectSkip", "click RessurectSkip", "wait 0.5", "show");
-        return Play.Commands("wait 2", "show");
+        Play.Die();
+        return Play.GameOver();
     }
 
     static bool Invulnerable()
@@ -41,7 +28,7 @@ public class PanelsTests
     public void ResurrectionForCoinsRevivesTheFlockOncePerRun()
     {
         Played(25);
-        Assert.Contains("buttons: RessurectVideo, RessurectCoins, RessurectSkip", Die());
+        Assert.Contains("buttons: RessurectVideo, RessurectCoins, RessurectSkip", Play.Die());
         Assert.Equal(0, Time.timeScale);
 
         string shown = Play.Commands("click RessurectCoins", "wait 1", "show");
@@ -52,7 +39,7 @@ public class PanelsTests
         Play.Commands("wait 3.5");
         Assert.False(Invulnerable());
 
-        shown = Die();
+        shown = Play.Die();
         Assert.Contains("Restart", shown);
         Assert.DoesNotContain("Ressurect", shown);
     }
@@ -61,7 +48,7 @@ public class PanelsTests
     public void WithoutCoinsOnlyTheVideoIsOfferedAndAfterFiveSecondsTheRunEnds()
     {
         Played(0);
-        Assert.Contains("buttons: RessurectVideo, RessurectSkip", Die());
+        Assert.Contains("buttons: RessurectVideo, RessurectSkip", Play.Die());
         Assert.Contains("RessurectVideo", Play.Commands("wait 4", "show"));
         string shown = Play.Commands("wait 4", "show");
         Assert.DoesNotContain("Ressurect", shown);

@@ -29,6 +29,25 @@ static class Play
         return output;
     }
 
+    // Starts a run and floats up until the flock is lost: the resurrection offer, or the game over.
+    public static string Die()
+    {
+        string shown = Commands("wait 5", "click Play", "hold");
+        for (int i = 0; i < 200 && !shown.Contains("RessurectSkip") && !shown.Contains("Restart"); i++)
+            shown = Commands("wait 0.5", "show");
+        Commands("release");
+        return shown;
+    }
+
+    // Hurries the resurrection offer along until the game-over panels show, and shows them.
+    public static string GameOver()
+    {
+        string shown = "";
+        for (int i = 0; i < 120 && !shown.Contains("Restart"); i++)
+            shown = Commands("click RessurectSkip", "wait 0.5", "show");
+        return Commands("wait 2", "show");
+    }
+
     // The text of the line "name: text" in what `show` printed.
     public static string Line(string shown, string name)
     {

@@ -22,8 +22,7 @@ public class PollAndPadTests
 
         // Stop tapping until the game is over.
         Play.Commands("release");
-        for (int i = 0; i < 120 && !shown.Contains("Restart"); i++)
-            shown = Play.Commands("click RessurectSkip", "wait 0.5", "show");
+        shown = Play.GameOver();
         int uk = poll.currentPlayUK, eu = poll.currentPlayEU;
         Assert.NotEqual("", Play.Line(shown, "PollResult"));
         Assert.Contains("ReportScore LEADERBOARD_FLAGS_UK_ID_PLACEHOLDER " + uk, Social.Recorded);
@@ -51,14 +50,21 @@ public class PollAndPadTests
     }
 
     [Fact]
-    public void SubmitFloatsTheFlockAsATapDoes()
+    public void PadButtonFloatsTheFlockAndPressesTheSelectedButtonTheStickMoves()
     {
-        Play.Run(Pilot.PlayedBefore(), "wait 5", "click Play", "wait 3", "key Submit down", "wait 1");
+        Play.Run(Pilot.PlayedBefore(), "wait 5", "click Play", "wait 3", "joystick XBOX 360 For Windows", "key joystick 1 button 0 down", "wait 1");
         var manager = Object.FindObjectOfType<PlayerManager>();
         System.Func<float> height = () => new[] { manager.playerBlue, manager.playerGreen, manager.playerRed, manager.playerYellow }.Where(p => p.active).Max(p => p.transform.position.y);
         float up = height();
-        Play.Commands("key Submit up", "wait 1");
+        Play.Commands("key joystick 1 button 0 up", "wait 1");
         Assert.True(up > 1, "y " + up);
         Assert.True(height() < up);
+
+        Pilot.Fly(60, until: () => manager.currentNumberOfPlayers == 0, crash: true);
+        Assert.Equal("Restart", Play.Line(Play.GameOver(), "selected"));
+        Assert.Equal("GameOverCharacters", Play.Line(Play.Commands("axis 1_X axis 1", "frames 2", "show"), "selected"));
+        Assert.Equal("Restart", Play.Line(Play.Commands("axis 1_X axis 0", "frames 2", "axis 1_X axis -1", "frames 2", "show"), "selected"));
+        string menu = Play.Commands("key joystick 1 button 0 down", "frames 2", "key joystick 1 button 0 up", "wait 3", "show");
+        Assert.Contains("buttons: Play, Characters", menu);
     }
 }

@@ -42,9 +42,7 @@ public class ProgressTests
         Play.Run(dir, "wait 5", "click Play");
         Pilot.Fly(10);
         Pilot.Fly(60, until: () => UnityEngine.Object.FindObjectOfType<PlayerManager>().currentNumberOfPlayers == 0, crash: true);
-        string over = "";
-        for (int i = 0; i < 120 && !over.Contains("Restart"); i++)
-            over = Play.Commands("click RessurectSkip", "wait 0.5", "show");
+        Play.GameOver();
         int score = UnityEngine.Object.FindObjectOfType<PlayerManager>().Score;
         Assert.Contains("Experience: " + (49 + score - 50) + "/100", Play.Commands("wait 5", "show"));
         Assert.Equal(1, Data.getCharactersData(0).level);
@@ -138,13 +136,17 @@ public class ProgressTests
     [Fact]
     public void CollectedDebuffStartsTheWorldsWeatherForItsTime()
     {
-        Play.Run(Pilot.PlayedBefore(), "wait 5", "click Play");
+        Assert.DoesNotContain("RainDrops", Play.Run(Pilot.PlayedBefore(), "wait 5", "click Play", "show"));
         var rain = UnityEngine.Object.FindObjectOfType<Rain>();
         Pilot.Fly(120, ItemType.Debuff, () => rain.active);
         Assert.True(rain.active);
         Pilot.Fly(4.7f);
-        Assert.True(rain.active && rain.rain.isPlaying && rain.group.alpha > 0.4f);
-        Pilot.Fly(0.4f);
-        Assert.False(rain.active || rain.rain.isPlaying);
+        string shown = Play.Commands("show");
+        Assert.Equal("Rain", Play.Line(shown, "debuffs"));
+        Assert.Contains("RainDrops, Clouds", Play.Line(shown, "effects"));
+        Assert.True(rain.group.alpha > 0.4f);
+        shown = Play.Commands("frames 24", "show");
+        Assert.DoesNotContain("debuffs:", shown);
+        Assert.DoesNotContain("RainDrops", shown);
     }
 }

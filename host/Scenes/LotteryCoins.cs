@@ -54,6 +54,7 @@ namespace Host
             manager.panel = panel;
             manager.lights = lights;
             manager.spinButton = Ui.Button("Spin", canvas, manager.StartSpin).gameObject;
+            Ui.Button("Back", canvas, manager.BackToMenu);
         }
     }
 }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace Host
@@ -161,13 +162,15 @@ namespace Host
 
         static void SettingsPanel(Transform panel)
         {
-            var settings = Ui.Add<Settings>(panel.gameObject);
+            // Settings applies the saved choices on Start, so it stands beside the panel, active when the menu loads;
+            // its toggles' listeners are off until then, as the scene file holds them.
+            var settings = Ui.Make<Settings>("SoundSettings", panel.parent);
             settings.musicMute = Ui.Snapshot("MusicMute");
             settings.musicPlaying = Ui.Snapshot("MusicPlaying");
             settings.soundMute = Ui.Snapshot("SoundMute");
             settings.soundPlaying = Ui.Snapshot("SoundPlaying");
-            settings.toggleMusic = Ui.Toggle("MusicOff", panel, false, settings.ToggleMusic);
-            settings.toggleSound = Ui.Toggle("SoundOff", panel, false, settings.ToggleSound);
+            settings.toggleMusic = Ui.Toggle("MusicOff", panel, false, settings.ToggleMusic, UnityEventCallState.Off);
+            settings.toggleSound = Ui.Toggle("SoundOff", panel, false, settings.ToggleSound, UnityEventCallState.Off);
         }
 
         static void StatisticsPanel(Transform panel)

@@ -121,9 +121,12 @@ namespace Host
             return item;
         }
 
+        // Weather particles do not play on awake: the debuffs play and stop them.
         static ParticleSystem Particles(string name, Transform parent)
         {
-            return Ui.Make<ParticleSystem>(name, parent);
+            var particles = Ui.Make<ParticleSystem>(name, parent);
+            particles.Stop();
+            return particles;
         }
 
         static void Talkers(string name)

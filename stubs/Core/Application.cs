@@ -12,7 +12,7 @@ namespace UnityEngine
 	{
 		public static string persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".floaties");
 		public static RuntimePlatform platform = RuntimePlatform.Android;
-		public static void OpenURL(string url) => Engine.OpenedURLs.Add(url);
+		public static void OpenURL(string url) { Engine.OpenedURLs.Add(url); Debug.Log("OpenURL: " + url); }
 		public static void Quit() => Engine.QuitRequested = true;
 	}
 

@@ -48,9 +48,14 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) => mouse.Contains(button);
 		public static bool GetMouseButtonDown(int button) => mouseDown.Contains(button);
 		public static bool GetKey(KeyCode key) => keys.Contains(key);
-		public static bool GetButton(string name) => buttons.Contains(name);
-		public static bool GetButtonDown(string name) => buttonsDown.Contains(name);
-		public static float GetAxis(string name) => axes.TryGetValue(name, out float v) ? v : 0;
+		public static bool GetButton(string name) => Button(name, keys, buttons);
+		public static bool GetButtonDown(string name) => Button(name, keysDown, buttonsDown);
+		public static float GetAxis(string name)
+		{
+			if (name == "Horizontal") return Direction(KeyCode.RightArrow, KeyCode.LeftArrow, "_X axis", 1);
+			if (name == "Vertical") return Direction(KeyCode.UpArrow, KeyCode.DownArrow, "_Y axis", -1);
+			return axes.TryGetValue(name, out float v) ? v : 0;
+		}
 		public static string[] GetJoystickNames() => (string[])joysticks.Clone();
 		public static int touchCount => touchList.Length;
 		public static Touch GetTouch(int index) => touchList[index];
@@ -61,8 +66,24 @@ namespace UnityEngine
 		public static void SetMousePosition(Vector3 position) => mousePosition = position;
 		public static void SetKey(KeyCode key, bool down) => Set(keys, keysDown, key, down);
 		public static void SetButton(string name, bool down) => Set(buttons, buttonsDown, name, down);
+		public static void SetAxis(string name, float value) => axes[name] = value;
 		public static void SetJoystickNames(params string[] names) => joysticks = names;
 		public static void SetTouches(params Touch[] touches) => touchList = touches;
+
+		// Unity's default input settings: Submit is the Submit button, Return or a connected pad's button 0;
+		// Horizontal and Vertical are the arrow keys, else a connected pad's first stick (its Y axis inverted, as Unity's is).
+		static bool Button(string name, HashSet<KeyCode> k, HashSet<string> b)
+		{
+			return b.Contains(name) || name == "Submit" && (k.Contains(KeyCode.Return) || Pads().Any(pad => b.Contains("joystick " + pad + " button 0")));
+		}
+
+		static float Direction(KeyCode plus, KeyCode minus, string padAxis, float sign)
+		{
+			if (keys.Contains(plus) || keys.Contains(minus)) return (keys.Contains(plus) ? 1 : 0) - (keys.Contains(minus) ? 1 : 0);
+			return sign * Pads().Select(pad => GetAxis(pad + padAxis)).FirstOrDefault(v => v != 0);
+		}
+
+		static IEnumerable<int> Pads() => Enumerable.Range(1, joysticks.Length);
 
 		static void Set<T>(HashSet<T> held, HashSet<T> down, T item, bool pressed)
 		{

@@ -1,4 +1,4 @@
-// Part of the plain stand-in: small working replacements for the game's four plugins: UnbiasedTime (clock), EncryptedPlayerPrefs (encrypted, checked prefs), UniRate (rating prompt, recorded), LocalNotification (device notifications, recorded).
+// Part of the plain stand-in: small working replacements for the game's four plugins: UnbiasedTime (clock in game time), EncryptedPlayerPrefs (encrypted, checked prefs), UniRate (rating prompt, recorded), LocalNotification (device notifications, recorded).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,11 +6,14 @@ using System.Security.Cryptography;
 using System.Text;
 using UnityEngine;
 
-// The time the gift timers trust: here the machine's UTC clock.
+// The time the gift timers trust: the machine's UTC clock when the engine started, plus the unscaled game time run since.
 public class UnbiasedTime
 {
 	public static UnbiasedTime Instance { get; } = new UnbiasedTime();
-	public DateTime UtcNow() => DateTime.UtcNow;
+	static DateTime started = DateTime.UtcNow;
+	public DateTime UtcNow() => started.AddSeconds(Time.unscaledTime);
+
+	internal static void Reset() => started = DateTime.UtcNow;
 }
 
 // Ints kept in PlayerPrefs as AES-encrypted strings with an HMAC over key and cipher; a missing, tampered or moved value reads as the default.
@@ -67,6 +70,7 @@ public class UniRate
 	public void RateIfNetworkAvailable()
 	{
 		rateRequests++;
+		Debug.Log("UniRate: rating prompt");
 		PlayerPrefs.SetInt("UniRateRated", 1);
 	}
 
@@ -82,6 +86,7 @@ public static class LocalNotification
 	{
 		Scheduled.RemoveAll(n => n.id == id);
 		Scheduled.Add((id, delay, title, message));
+		Debug.Log("LocalNotification " + id + " in " + delay + " s: " + title + ": " + message);
 	}
 
 	internal static void Reset() => Scheduled.Clear();

@@ -205,7 +205,7 @@ namespace UnityEngine
 	{
 		class LocalUser : ILocalUser
 		{
-			public void Authenticate(Action<bool> callback) { Recorded.Add("Authenticate"); callback(true); }
+			public void Authenticate(Action<bool> callback) { Record("Authenticate"); callback(true); }
 		}
 
 		static readonly LocalUser user = new LocalUser();
@@ -213,10 +213,13 @@ namespace UnityEngine
 		public static readonly List<string> Recorded = new List<string>();
 
 		public static ILocalUser localUser => user;
-		public static void ReportProgress(string achievementID, double progress, Action<bool> callback) { Recorded.Add("ReportProgress " + achievementID + " " + progress); callback(true); }
-		public static void ReportScore(long score, string board, Action<bool> callback) { Recorded.Add("ReportScore " + board + " " + score); callback(true); }
-		public static void ShowAchievementsUI() => Recorded.Add("ShowAchievementsUI");
-		public static void ShowLeaderboardUI() => Recorded.Add("ShowLeaderboardUI");
+		public static void ReportProgress(string achievementID, double progress, Action<bool> callback) { Record("ReportProgress " + achievementID + " " + progress); callback(true); }
+		public static void ReportScore(long score, string board, Action<bool> callback) { Record("ReportScore " + board + " " + score); callback(true); }
+		public static void ShowAchievementsUI() => Record("ShowAchievementsUI");
+		public static void ShowLeaderboardUI() => Record("ShowLeaderboardUI");
+
+		// Each call is kept and written to the log as it happens.
+		static void Record(string call) { Recorded.Add(call); Debug.Log("Social: " + call); }
 
 		internal static void Reset() => Recorded.Clear();
 	}
@@ -228,7 +231,7 @@ namespace UnityEngine
 		public static readonly List<string> Recorded = new List<string>();
 		readonly string className;
 
-		public AndroidJavaObject(string className, params object[] args) : this(className) => Recorded.Add("new " + className + "(" + string.Join(", ", args) + ")");
+		public AndroidJavaObject(string className, params object[] args) : this(className) => Log("new " + className + "(" + string.Join(", ", args) + ")");
 		protected AndroidJavaObject(string className, bool isClass) : this(className) { }
 		AndroidJavaObject(string className) { this.className = className; }
 
@@ -240,9 +243,12 @@ namespace UnityEngine
 		string Record(string member, object[] args)
 		{
 			string call = className + "." + member + (args == null ? "" : "(" + string.Join(", ", args) + ")");
-			Recorded.Add(call);
+			Log(call);
 			return call;
 		}
+
+		// Each call is kept and written to the log as it happens.
+		static void Log(string call) { Recorded.Add(call); Debug.Log("Android: " + call); }
 		static T Result<T>(string call) => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(call) : default;
 		public override string ToString() => className;
 		public void Dispose() { }

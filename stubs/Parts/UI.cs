@@ -95,7 +95,32 @@ namespace UnityEngine.EventSystems
 		void OnEnable() => systems.Add(this);
 		void OnDisable() => systems.Remove(this);
 
+		int pushed;
+
 		public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
+
+		// The input module: Submit clicks the selected button; a push of the arrows or the stick selects the next
+		// (right, down) or previous (left, up) active, interactable selectable beside it, in the order of their parent.
+		void Update()
+		{
+			var selected = currentSelectedGameObject != null ? currentSelectedGameObject.GetComponent<UI.Selectable>() : null;
+			if (this != current || selected == null) return;
+			if (Input.GetButtonDown("Submit") && selected is UI.Button button && button.isActiveAndEnabled && button.interactable) button.onClick.Invoke();
+			float move = Input.GetAxis("Horizontal") - Input.GetAxis("Vertical");
+			int push = move > 0.5f ? 1 : move < -0.5f ? -1 : 0;
+			if (push != 0 && push != pushed && selected.transform.parent != null)
+			{
+				var beside = new List<UI.Selectable>();
+				foreach (Transform child in selected.transform.parent)
+				{
+					var s = child.GetComponent<UI.Selectable>();
+					if (s != null && (s == selected || s.isActiveAndEnabled && s.interactable)) beside.Add(s);
+				}
+				int i = beside.IndexOf(selected) + push;
+				if (i >= 0 && i < beside.Count) currentSelectedGameObject = beside[i].gameObject;
+			}
+			pushed = push;
+		}
 		// No real pointer hits UI in the stand-in.
 		public bool IsPointerOverGameObject() => false;
 		public bool IsPointerOverGameObject(int pointerId) => false;

@@ -28,7 +28,7 @@ public class MainController : MonoBehaviour {
 
         currentCharacter = GetCharacterFromList(c);
 
-        if (Config.mode == GameDomain.NotSet || Config.mode == GameDomain.Tutorial) {
+        if (Config.mode != GameDomain.Multiplayer) {
             Config.playerPrefabs[0] = currentCharacter.Prefab;
         }
 
