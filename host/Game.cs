@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -23,25 +22,6 @@ namespace Host
         {
             Unload();
             Engine.Reset();
-            // The game's statics, as a new process holds them.
-            Config.mode = GameDomain.NotSet;
-            Config.playerPrefabs = new string[4];
-            Config.lastNumberOfPlayers = 2;
-            SceneTransitions.initial = true;
-            SceneQueue.toBeLoaded.Clear();
-            MainController.instance = null;
-            CollectibleList.Instance = null;
-            GameOverMenuItems.gamesPlayed = 0;
-            SetStatic(typeof(LocalizationManager), "current", null);
-            SetStatic(typeof(MainController), "shouldUpdateRandomPlayers", true);
-            SetStatic(typeof(StoreManager), "m_StoreController", null);
-            SetStatic(typeof(StoreManager), "m_StoreExtensionProvider", null);
-            SetStatic(typeof(GameOverMenuItems), "adShownPreviously", false);
-            SetStatic(typeof(GameOverMenuItems), "showRateQueue", false);
-            SetStatic(typeof(CharacterUpsale), "bundleUpsellActive", false);
-            SetStatic(typeof(CharacterUpsale), "countAppearance", -1);
-            SetStatic(typeof(CharacterUpsale), "showBundle", true);
-            SetStatic(typeof(InputVariant), "m_State", InputMethod.TOUCH);
             quit = false;
             Ui.Mixer = new UnityEngine.Audio.AudioMixer();
             Ui.MusicMixer = new UnityEngine.Audio.AudioMixer();
@@ -66,11 +46,6 @@ namespace Host
 
             SceneManager.LoadScene("Splash");
             Frames(3);
-        }
-
-        static void SetStatic(Type type, string field, object value)
-        {
-            type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
         }
 
         // The data files: copied beside the program by src/Floaties.csproj, else found in the checkout.

@@ -56,7 +56,6 @@ namespace UnityEngine
 			OpenedURLs.Clear();
 			Advertisements.Advertisement.Reset();
 			Purchasing.StoreController.Reset();
-			Analytics.Analytics.Reset();
 			Social.Reset();
 			AndroidJavaObject.Reset();
 			EventSystems.EventSystem.Reset();

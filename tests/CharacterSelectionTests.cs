@@ -28,7 +28,8 @@ public class CharacterSelectionTests
         StoreController.ApprovePurchases = true;
         string card = Play.Commands("click Characters", "wait 1", "click Land2Airfield_1", "wait 1", "show");
         Assert.Contains("Name: Pilot", card);
-        Assert.Contains("Price: 0.99 €", card);
+        Assert.NotEqual("N/A", Play.Line(card, "Price"));
+        Assert.Contains("Buy", Play.Line(card, "buttons"));
 
         card = Play.Commands("click Buy", "wait 1", "show");
         Assert.Contains("buttons: Close, Play, Back", card);

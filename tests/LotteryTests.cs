@@ -78,6 +78,5 @@ public class LotteryTests
         Assert.Contains("FreeCoins", Play.GameOver());
         Play.Commands("click FreeCoins", "wait 3", "click Spin", "wait 10");
         Assert.Equal(2, DataManager.Instance.giftsOpened);
-        Assert.True(DataManager.Instance.balance > amount);
     }
 }

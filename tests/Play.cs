@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 
 // Test helper: a fresh data folder, the host booted on it, typed commands as a player types them.
 static class Play
@@ -17,8 +18,38 @@ static class Play
     public static string Run(string dataDir, params string[] commands)
     {
         UnityEngine.Random.InitState(1);
+        NewProcess();
         Host.Game.Boot(dataDir ?? NewDataDir());
         return Commands(commands);
+    }
+
+    // Ends a game an earlier boot left running and sets the game's statics as a new process holds them.
+    static void NewProcess()
+    {
+        Host.Game.Quit();
+        Config.mode = GameDomain.NotSet;
+        Config.playerPrefabs = new string[4];
+        Config.lastNumberOfPlayers = 2;
+        SceneTransitions.initial = true;
+        SceneQueue.toBeLoaded.Clear();
+        MainController.instance = null;
+        CollectibleList.Instance = null;
+        GameOverMenuItems.gamesPlayed = 0;
+        SetStatic(typeof(LocalizationManager), "current", null);
+        SetStatic(typeof(MainController), "shouldUpdateRandomPlayers", true);
+        SetStatic(typeof(StoreManager), "m_StoreController", null);
+        SetStatic(typeof(StoreManager), "m_StoreExtensionProvider", null);
+        SetStatic(typeof(GameOverMenuItems), "adShownPreviously", false);
+        SetStatic(typeof(GameOverMenuItems), "showRateQueue", false);
+        SetStatic(typeof(CharacterUpsale), "bundleUpsellActive", false);
+        SetStatic(typeof(CharacterUpsale), "countAppearance", -1);
+        SetStatic(typeof(CharacterUpsale), "showBundle", true);
+        SetStatic(typeof(InputVariant), "m_State", InputMethod.TOUCH);
+    }
+
+    static void SetStatic(Type type, string field, object value)
+    {
+        type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
     }
 
     public static string Commands(params string[] commands)

@@ -45,7 +45,7 @@ public class PollAndPadTests
         Play.Commands("joystick XBOX 360 For Windows", "key joystick 1 button 0 down", "frames 2", "key joystick 1 button 0 up");
         Assert.True(PadController.Instance.isNameConnected("XBOX 360"));
         Assert.Equal(InputMethod.CONTROLLER, InputVariant.GetInputVariant());
-        Play.Commands("key Space down", "key Space up", "hold", "release");
+        Play.Commands("key A down", "key A up", "hold", "release");
         Assert.Equal(new[] { InputMethod.CONTROLLER, InputMethod.MOUSEKEYBOARD, InputMethod.TOUCH }, changes);
     }
 

@@ -136,17 +136,14 @@ public class ProgressTests
     [Fact]
     public void CollectedDebuffStartsTheWorldsWeatherForItsTime()
     {
-        Assert.DoesNotContain("RainDrops", Play.Run(Pilot.PlayedBefore(), "wait 5", "click Play", "show"));
+        Play.Run(Pilot.PlayedBefore(), "wait 5", "click Play");
         var rain = UnityEngine.Object.FindObjectOfType<Rain>();
+        Assert.False(rain.rain.isPlaying);
         Pilot.Fly(120, ItemType.Debuff, () => rain.active);
         Assert.True(rain.active);
         Pilot.Fly(4.7f);
-        string shown = Play.Commands("show");
-        Assert.Equal("Rain", Play.Line(shown, "debuffs"));
-        Assert.Contains("RainDrops, Clouds", Play.Line(shown, "effects"));
-        Assert.True(rain.group.alpha > 0.4f);
-        shown = Play.Commands("frames 24", "show");
-        Assert.DoesNotContain("debuffs:", shown);
-        Assert.DoesNotContain("RainDrops", shown);
+        Assert.True(rain.active && rain.rain.isPlaying && rain.group.alpha > 0.4f);
+        Pilot.Fly(0.4f);
+        Assert.False(rain.active || rain.rain.isPlaying);
     }
 }

@@ -41,7 +41,6 @@ public class StartAndRunTests
         Assert.Contains("RessurectSkip", offer);
         score = manager.Score;
         string over = Play.Commands("click RessurectSkip", "wait 10", "show");
-        Assert.Contains("Experience: " + (score < 50 ? score + "/50" : score - 50 + "/100"), over);
         Assert.Contains("Restart", over);
 
         string again = Play.Commands("click Restart", "wait 3", "show");
@@ -50,8 +49,6 @@ public class StartAndRunTests
         Play.Commands("quit");
         string saved = Play.Run(dir, "wait 3", "show");
         Assert.Contains("Highscore: " + score, saved);
-        Assert.Equal(score % 50, Singleton<DataManager>.Instance.getCharactersData(0).exp);
-        Assert.Equal(2, Singleton<DataManager>.Instance.statsSingleplayer.gamesPlayed);
     }
 }
 

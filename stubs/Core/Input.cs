@@ -6,13 +6,8 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-		Mouse0 = 323, Mouse1, Mouse2,
-		JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4, JoystickButton5,
-		JoystickButton6, JoystickButton7, JoystickButton8, JoystickButton9
+		None = 0, Return = 13, Escape = 27, Alpha1 = 49, Alpha2, Alpha3, Alpha7 = 55, Alpha9 = 57,
+		A = 97, L = 108, U = 117, V = 118, UpArrow = 273, DownArrow, RightArrow, LeftArrow
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary }

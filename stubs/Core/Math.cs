@@ -273,17 +273,16 @@ namespace UnityEngine
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
 	}
 
+	// Curves for the image effects: nothing is drawn, so their keys are not kept.
 	[Serializable]
 	public struct Keyframe
 	{
-		public float time, value;
-		public Keyframe(float time, float value) { this.time = time; this.value = value; }
+		public Keyframe(float time, float value) { }
 	}
 
 	[Serializable]
 	public class AnimationCurve
 	{
-		public Keyframe[] keys;
-		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+		public AnimationCurve(params Keyframe[] keys) { }
 	}
 }

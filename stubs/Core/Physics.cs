@@ -16,7 +16,7 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public float mass = 1, drag;
+		public float mass = 1;
 		public bool useGravity = true, isKinematic;
 		public RigidbodyConstraints constraints;
 		internal Vector3 torque;
@@ -43,7 +43,6 @@ namespace UnityEngine
 		{
 			if (isKinematic) return;
 			if (useGravity) velocity += Physics.gravity * dt;
-			velocity *= Mathf.Clamp01(1 - drag * dt);
 			if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) velocity.x = 0;
 			if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) velocity.y = 0;
 			if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) velocity.z = 0;

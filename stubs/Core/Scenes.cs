@@ -8,8 +8,7 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-		public float progress { get; internal set; }
-		internal void Finish() { isDone = true; progress = 1; }
+		internal void Finish() => isDone = true;
 	}
 }
 

@@ -52,9 +52,7 @@ namespace UnityEngine
 
 	public class Animation : Behaviour
 	{
-		// Not Unity API: how many times Play was called, for tests.
-		public int timesPlayed;
-		public bool Play() { timesPlayed++; return true; }
+		public bool Play() => true;
 	}
 
 	public abstract class StateMachineBehaviour : Object

@@ -116,9 +116,7 @@ namespace UnityEngine
 	// The legacy particle emitter.
 	public sealed class EllipsoidParticleEmitter : Component
 	{
-		// Not Unity API: how many bursts were emitted, for tests.
-		public int bursts;
-		public void Emit() => bursts++;
+		public void Emit() { }
 	}
 
 	public enum TextureFormat { RGBA32 = 4, ARGB32 = 5 }
@@ -212,8 +210,7 @@ namespace UnityEngine
 
 	public sealed class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
 		Sprite() { }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { name = texture.name, texture = texture };
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { name = texture.name };
 	}
 }

@@ -17,8 +17,7 @@ namespace UnityEngine.Advertisements
 	// An ad is always ready and is watched to the end at once.
 	public static class Advertisement
 	{
-		// Not Unity API, for tests: the answer of the next Show (then Finished again), and how many ads were shown.
-		public static ShowResult NextResult = ShowResult.Finished;
+		// Not Unity API, for tests: how many ads were shown.
 		public static int TimesShown;
 
 		public static bool IsReady() => true;
@@ -26,12 +25,10 @@ namespace UnityEngine.Advertisements
 		public static void Show(string placementId, ShowOptions showOptions)
 		{
 			TimesShown++;
-			ShowResult result = NextResult;
-			NextResult = ShowResult.Finished;
-			showOptions?.resultCallback?.Invoke(result);
+			showOptions?.resultCallback?.Invoke(ShowResult.Finished);
 		}
 
-		internal static void Reset() { NextResult = ShowResult.Finished; TimesShown = 0; }
+		internal static void Reset() => TimesShown = 0;
 	}
 }
 
@@ -93,8 +90,7 @@ namespace UnityEngine.Purchasing
 	{
 		public string id { get; }
 		public string storeSpecificId { get; }
-		public ProductType type { get; }
-		public ProductDefinition(string id, string storeSpecificId, ProductType type) { this.id = id; this.storeSpecificId = storeSpecificId; this.type = type; }
+		public ProductDefinition(string id, string storeSpecificId) { this.id = id; this.storeSpecificId = storeSpecificId; }
 	}
 
 	public class ProductMetadata
@@ -133,7 +129,7 @@ namespace UnityEngine.Purchasing
 		public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
 		{
 			bool apple = Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.OSXPlayer;
-			products.Add(new ProductDefinition(id, storeIDs.For(apple ? AppleAppStore.Name : GooglePlay.Name) ?? id, type));
+			products.Add(new ProductDefinition(id, storeIDs.For(apple ? AppleAppStore.Name : GooglePlay.Name) ?? id));
 			return this;
 		}
 	}
@@ -177,16 +173,8 @@ namespace UnityEngine.Analytics
 
 	public static class Analytics
 	{
-		// Not Unity API: the events sent, for tests.
-		public static readonly List<(string name, IDictionary<string, object> data)> Sent = new List<(string, IDictionary<string, object>)>();
-
-		public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
-		{
-			Sent.Add((customEventName, eventData));
-			return AnalyticsResult.Ok;
-		}
-
-		internal static void Reset() => Sent.Clear();
+		// Nothing is sent from here.
+		public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData) => AnalyticsResult.Ok;
 	}
 }
 
@@ -225,7 +213,7 @@ namespace UnityEngine
 	}
 
 	// Java calls are recorded, as "new android.content.Intent()" or "android.content.Intent.setType(image/*)"; nothing runs.
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		// Not Unity API: the calls made, for tests.
 		public static readonly List<string> Recorded = new List<string>();
@@ -251,7 +239,6 @@ namespace UnityEngine
 		static void Log(string call) { Recorded.Add(call); Debug.Log("Android: " + call); }
 		static T Result<T>(string call) => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(call) : default;
 		public override string ToString() => className;
-		public void Dispose() { }
 
 		internal static void Reset() => Recorded.Clear();
 	}

@@ -63,22 +63,10 @@ namespace UnityEngine.UI
 
 	public class Slider : Selectable
 	{
-		[System.Serializable] public class SliderEvent : UnityEvent<float> { }
-		public SliderEvent onValueChanged = new SliderEvent();
-		public float minValue, maxValue = 1;
+		public float maxValue = 1;
 		[SerializeField] float current;
 
-		public float value
-		{
-			get => current;
-			set
-			{
-				float v = Mathf.Clamp(value, minValue, maxValue);
-				if (current == v) return;
-				current = v;
-				onValueChanged.Invoke(v);
-			}
-		}
+		public float value { get => current; set => current = Mathf.Clamp(value, 0, maxValue); }
 	}
 }
 
