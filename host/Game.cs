@@ -70,7 +70,7 @@ namespace Host
             {
                 return Run(line);
             }
-            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is OverflowException)
             {
                 return "bad command: " + line;
             }

@@ -78,5 +78,12 @@ public class LotteryTests
         Assert.Contains("FreeCoins", Play.GameOver());
         Play.Commands("click FreeCoins", "wait 3", "click Spin", "wait 10");
         Assert.Equal(2, DataManager.Instance.giftsOpened);
+
+        // From the fourth gift on, the spin's percentage roll picks a tier: 95 is the top tier, about 200 coins.
+        DataManager.Instance.giftsOpened = 3;
+        SceneManager.LoadScene("LotteryCoins");
+        Play.Commands("frames 2");
+        Random.InitState(10); // its first draw, the roll, is 95
+        Assert.InRange(int.Parse(Play.Line(Play.Commands("click Spin", "wait 10", "show"), "Amount")), 190, 228);
     }
 }

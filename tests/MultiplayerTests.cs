@@ -57,6 +57,25 @@ public class MultiplayerTests
     }
 
     [Fact]
+    public void RandomOpponentsComeFromEveryUnlockedCharacter()
+    {
+        string dir = Play.NewDataDir();
+        Play.Run(dir, "wait 3");
+        DataManager.Instance.UnlockCharacter(1);
+        DataManager.Instance.UnlockCharacter(44);
+        Play.Commands("quit");
+        var drawn = new HashSet<string>();
+        for (int seed = 0; seed < 4; seed++)
+        {
+            Play.Run(dir, "wait 3");
+            Random.InitState(seed);
+            Play.Commands("click Multiplayer", "wait 1");
+            drawn.Add(Config.playerPrefabs[1]);
+        }
+        Assert.Equal(new[] { "Corgi", "Owl" }, drawn.OrderBy(name => name));
+    }
+
+    [Fact]
     public void ChosenCharactersPlayTheMultiplayerGame()
     {
         Play.Run(null, "wait 3");

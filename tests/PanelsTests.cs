@@ -59,7 +59,7 @@ public class PanelsTests
     [Fact]
     public void PauseStopsTimeAndResumeCountsThreeTwoOne()
     {
-        Played(0);
+        Play.Run(Pilot.PlayedBefore(character: 40));
         Assert.DoesNotContain("Resume", Play.Commands("wait 5", "pause", "resume", "show"));
         string shown = Play.Commands("click Play", "wait 2", "click Pause", "show");
         Assert.Contains("buttons: Resume, PauseMenu", shown);
@@ -75,6 +75,7 @@ public class PanelsTests
         Assert.DoesNotContain("Countdown", shown);
         Assert.Equal("Pause", Play.Line(shown, "buttons"));
         Assert.Equal(1, Time.timeScale);
+        Assert.Equal("SoundPlaying, MusicLow", Play.Line(shown, "snapshots")); // the England run's music again
 
         Assert.Contains("buttons: Resume, PauseMenu", Play.Commands("pause", "show"));
         Assert.Equal(0, Time.timeScale);

@@ -37,6 +37,7 @@ static class Play
         GameOverMenuItems.gamesPlayed = 0;
         SetStatic(typeof(LocalizationManager), "current", null);
         SetStatic(typeof(MainController), "shouldUpdateRandomPlayers", true);
+        SetStatic(typeof(QuestManager), "lastQuestID", -1);
         SetStatic(typeof(StoreManager), "m_StoreController", null);
         SetStatic(typeof(StoreManager), "m_StoreExtensionProvider", null);
         SetStatic(typeof(GameOverMenuItems), "adShownPreviously", false);

@@ -44,9 +44,17 @@ public class PollAndPadTests
 
         Play.Commands("joystick XBOX 360 For Windows", "key joystick 1 button 0 down", "frames 2", "key joystick 1 button 0 up");
         Assert.True(PadController.Instance.isNameConnected("XBOX 360"));
+        Assert.True(PadController.Instance.KnownPad(0));
         Assert.Equal(InputMethod.CONTROLLER, InputVariant.GetInputVariant());
-        Play.Commands("key A down", "key A up", "hold", "release");
+        Play.Commands("key A down", "key A up", "hold");
+        Assert.Equal(new Vector2(0.5f, 0.5f), GameInput.Instance.input.position);
+        Play.Commands("release");
         Assert.Equal(new[] { InputMethod.CONTROLLER, InputMethod.MOUSEKEYBOARD, InputMethod.TOUCH }, changes);
+
+        // A pad that no mapping names is not known, and reads as a generic pad: its B button is controller input.
+        Play.Commands("joystick Generic USB Joystick", "key joystick 1 button 1 down", "frames 2");
+        Assert.False(PadController.Instance.KnownPad(0));
+        Assert.Equal(InputMethod.CONTROLLER, changes.Last());
     }
 
     [Fact]

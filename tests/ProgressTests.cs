@@ -33,6 +33,11 @@ public class ProgressTests
         Play.Run(dir, "wait 3");
         Assert.Equal(id, Data.getCharactersData(0).currentQuestID);
         Assert.Equal(balance, Data.balance);
+
+        // A new quest comes from the whole of its difficulty (IDs 3-5), but for the one completed last.
+        QuestManager.Instance.questsDone = 5;
+        typeof(QuestManager).GetField("lastQuestID", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 4);
+        Assert.Equal(new[] { 3, 5 }, Enumerable.Range(0, 30).Select(i => QuestManager.Instance.GetQuest().ID).Distinct().OrderBy(i => i));
     }
 
     [Fact]

@@ -94,6 +94,7 @@ public class CharacterSelector : MonoBehaviour
 
     public void Close()
     {
+        StopAllCoroutines();
         showCharacterInThis.localScale = Vector3.one;
         Transform child = showCharacterInThis.GetChild(showCharacterInThis.childCount - 1);
         child.SetParent(previousParent);

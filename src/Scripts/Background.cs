@@ -65,14 +65,14 @@ public class Background : MonoBehaviour
 		// Get the next piece in the queue, move it to the end.
 		BackgroundItem item = objectQueue.Dequeue();
 
-		// Reset the 'starting' position
-		nextPosition.x += item.itemBounds.extents.x;
 		item.ReturnToPool();
 
 		lastUsedIndex = RandomRangeExcept(0, prefabs.Length, lastUsedIndex);
 		BackgroundItem prefab = prefabs[lastUsedIndex];
 		
 		item = prefab.GetPooledInstance<BackgroundItem>();
+		// Reset the 'starting' position
+		nextPosition.x += item.itemBounds.extents.x;
 		item.transform.localPosition = nextPosition;
 		nextPosition.x += item.itemBounds.extents.x;
 		nextPosition.x += offset;

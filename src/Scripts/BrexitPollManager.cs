@@ -84,6 +84,8 @@ public class BrexitPollManager : MonoBehaviour
 
 	void OnGameStarted(Floaties.Events.GameStartEvent e)
 	{
+		currentPlayEU = 0;
+		currentPlayUK = 0;
 		labelEU.text = "0";
 		labelUK.text = "0";
 		GetComponent<Animator> ().SetTrigger ("Switch");

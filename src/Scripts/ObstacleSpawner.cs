@@ -215,6 +215,9 @@ public class ObstacleSpawner : MonoBehaviour
 	{
 		Obstacle spawned = prefab.GetPooledInstance<Obstacle>();
 
+		lastSpawnWidth = prefab.width;
+		spawned.SetSpeed(obstaclesSpeedPercent);
+
 		spawned.transform.localPosition = spawnPoints[0].position;
 		if(spawned.oneSided)
 		{

@@ -52,7 +52,7 @@ public class PadController : Singleton<PadController>
         bool c = false;
         for (int i = 0; i < mPADSnameValues.Count; i++)
         {
-            if (mConnectedPadNames[id].Contains(mPADSnameValues[i]))
+            if (mPADSnameValues[i] != String.Empty && mConnectedPadNames[id].Contains(mPADSnameValues[i]))
             {
                 c = true;
                 break;
@@ -139,7 +139,7 @@ public class PadController : Singleton<PadController>
             {
                 mPadData[i] = RumblePadMapping.ReadInput(i);
             }
-            else if (mConnectedPadNames[i].Contains(mPADS[ControllerDescription.Blank])) 
+            else if (mConnectedPadNames[i] == mPADS[ControllerDescription.Blank]) 
             {
                 mPadData[i] = PhilipsRemoteMapping.ReadInput(i);
             }
@@ -217,7 +217,7 @@ public class PadController : Singleton<PadController>
             {
                 mPadData[i] = RumblePadMapping.ReadInput(i);
             }
-            else if (mConnectedPadNames[i].Contains(mPADS[ControllerDescription.Blank]))
+            else if (mConnectedPadNames[i] == mPADS[ControllerDescription.Blank])
             {
                 mPadData[i] = PhilipsRemoteMapping.ReadInput(i); 
             } 

@@ -40,6 +40,7 @@ public class Child : PoolableObject {
 
     private void Remove()
     {
+        Vector3 position = transform.position;
         EventManager.instance.Raise(new EmitParticlesEvent(transform.position, colour));
         transform.position = Vector3.zero;
         transform.rotation = Quaternion.identity;
@@ -53,7 +54,7 @@ public class Child : PoolableObject {
         joint.anchor = new Vector3(5f, 0f, 0);
 
         GetComponent<Rigidbody>().velocity = Vector3.zero;
-        EventManager.instance.Raise(new LifeLostEvent(transform.position, PlayerColour.Blue));
+        EventManager.instance.Raise(new LifeLostEvent(position, colour));
         ReturnToPool();
     }
 

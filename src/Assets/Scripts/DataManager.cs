@@ -208,11 +208,11 @@ public class DataManager : Singleton<DataManager>
 		{
 			BinaryFormatter bf = new BinaryFormatter();
 			bf.Binder = new SaveDataBinder();
-			FileStream file = File.Open(Path.Combine(Application.persistentDataPath, "SaveData.dat"), FileMode.Open);
+			using FileStream file = File.Open(Path.Combine(Application.persistentDataPath, "SaveData.dat"), FileMode.Open);
 			SaveData data = bf.Deserialize(file) as SaveData;
 			file.Close();
 			charactersData = data.charactersData;
-			
+			charactersDataLookup.Clear();
 			for (int i = 0; i < charactersData.Count; i++)
 			{
 				charactersDataLookup.Add(charactersData[i].characterId, i);	
@@ -266,7 +266,7 @@ public class DataManager : Singleton<DataManager>
 		{
 			BinaryFormatter bf = new BinaryFormatter();
 			bf.Binder = new SaveDataBinder();
-			FileStream file = File.Open(Path.Combine(Application.persistentDataPath, "SaveData.dat"), FileMode.Open);
+			using FileStream file = File.Open(Path.Combine(Application.persistentDataPath, "SaveData.dat"), FileMode.Open);
 			SaveData data = bf.Deserialize(file) as SaveData;
 			file.Close();
 

@@ -104,6 +104,7 @@ public class MusicSource : Singleton<MusicSource> {
 
     private IEnumerator SwitchTrack(Track t)
     {
+        trackPlaying = t;
         while (source.volume > 0)
         {
             source.volume -= Time.unscaledDeltaTime*2;
@@ -116,7 +117,6 @@ public class MusicSource : Singleton<MusicSource> {
             source.clip = trackBasic;
 
         source.Play();
-        trackPlaying = t;
 
         while (source.volume < 1)
         {

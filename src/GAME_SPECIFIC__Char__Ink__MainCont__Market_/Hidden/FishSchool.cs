@@ -33,7 +33,7 @@ public class FishSchool : MonoBehaviour {
 		while (true)
 		{
 			yield return new WaitForSeconds(Random.Range(5, 10));
-			transform.position = new Vector3(Camera.main.transform.position.x + 10f, Random.Range(-1, 1), 0f);
+			transform.position = new Vector3(Camera.main.transform.position.x + 10f, Random.Range(-1f, 1f), 0f);
 			ResetFish();
 			while (!stopped)
 			{

@@ -22,7 +22,7 @@ public class PlayerSingle : Player
         characterObject.transform.SetParent(transform, false);
         character = characterObject.GetComponent<Character>();
 
-        if (Singleton<DataManager>.Instance.getCharactersData(MainController.instance.currentCharacter.ID).questsDone == 15)
+        if (MainController.instance && Singleton<DataManager>.Instance.getCharactersData(MainController.instance.currentCharacter.ID).questsDone == 15)
         {
             character.crown.SetActive(true);
         }

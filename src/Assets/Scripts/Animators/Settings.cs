@@ -28,8 +28,10 @@ public class Settings : MonoBehaviour
         if(musicOff)
             musicMute.TransitionTo(0);
 
-		toggleSound.onValueChanged.SetPersistentListenerState (0, UnityEngine.Events.UnityEventCallState.RuntimeOnly);
-		toggleMusic.onValueChanged.SetPersistentListenerState (0, UnityEngine.Events.UnityEventCallState.RuntimeOnly);
+		if( toggleSound )
+			toggleSound.onValueChanged.SetPersistentListenerState (0, UnityEngine.Events.UnityEventCallState.RuntimeOnly);
+		if( toggleMusic )
+			toggleMusic.onValueChanged.SetPersistentListenerState (0, UnityEngine.Events.UnityEventCallState.RuntimeOnly);
     }
     
     public void ToggleSound(bool isNowOff)

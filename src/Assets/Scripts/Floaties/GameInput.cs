@@ -75,11 +75,11 @@ public class GameInput : Singleton<GameInput> {
     void Update() {
         prevInput = input;
         input.value = 0;
-        input1.position = new Vector2(-1f, -1f);
+        input.position = new Vector2(-1f, -1f);
 
         if (Input.GetMouseButton(0) && !IsPointerOverGameObject(-1)) {
             input.value = 1;
-            input1.position = (Vector2) (Camera.main != null ? Camera.main.ScreenToViewportPoint(Input.mousePosition) : Vector3.zero);
+            input.position = (Vector2) (Camera.main != null ? Camera.main.ScreenToViewportPoint(Input.mousePosition) : Vector3.zero);
         }
 
         if (Input.GetButton("Submit")) {

@@ -34,7 +34,7 @@ public class LightOn : MonoBehaviour
         WaitForSeconds wait = new WaitForSeconds(0.1f);
         if(spotlight != null)
         {
-            while(spotlight.intensity < intensity && m.GetColor("_TintColor").a < c.a)
+            while(spotlight.intensity < intensity || m.GetColor("_TintColor").a < c.a)
             {
                 if(spotlight.intensity < intensity)
                     spotlight.intensity += 0.05f;

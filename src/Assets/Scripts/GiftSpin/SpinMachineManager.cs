@@ -61,8 +61,8 @@ public class SpinMachineManager : MonoBehaviour {
 			int sum = 0;
 
 			for (int i = 0; i < probabilityTiers.Length; i++) {
-				sum += probabilityTiers [i];
-				if (sum > percentage) {
+				sum = probabilityTiers [i];
+				if (sum > percentage || i == probabilityTiers.Length - 1) {
 					amount = value [i] + Random.Range (-1, 3) * 10 + Random.Range (0, 9); // So amount is different
 					break;
 				}

@@ -1,12 +1,14 @@
 using System.IO;
 using UnityEngine;
 
-// Writes the picture of a drawn character for sharing.
+// Writes the screen, with the drawn character on show, to a picture for sharing.
 public class ScreenshotStager : Singleton<ScreenshotStager>
 {
     public void TakeScreenshot(CharacterInfo character)
     {
         Texture2D picture = new Texture2D(Screen.width, Screen.height);
+        picture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
         File.WriteAllBytes(Path.Combine(Application.persistentDataPath, "screenshot.png"), picture.EncodeToPNG());
+        Destroy(picture);
     }
 }

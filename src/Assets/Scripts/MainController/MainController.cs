@@ -48,8 +48,8 @@ public class MainController : MonoBehaviour {
 
         int j = 0;
         // Shuffle using Fisher-Yates
-        for (int i = 0; i < idx.Length - 1; i++) {
-            j = UnityEngine.Random.Range (0, i);
+        for (int i = 0; i < idx.Length; i++) {
+            j = UnityEngine.Random.Range (0, i + 1);
             if (j != i) {
                 // Swap values
                 idx [i] = idx [j];

@@ -486,7 +486,7 @@ public class QuestManager : Singleton<QuestManager>
     public Quest GetQuest()
     {
         int diff = questsDone / 5;
-        int id = RandomRangeExcept(0, quests[diff].Count-1, lastQuestID);
+        int id = RandomRangeExcept(0, quests[diff].Count, quests[diff].FindIndex(q => q.ID == lastQuestID));
         return quests[diff][id];
     }
 

@@ -45,6 +45,7 @@ public class Pause : MonoBehaviour {
 		{
 			soundPlaying.TransitionTo(0.5f);
 		}
+		Singleton<MusicSource>.Instance.OnGameStarted(null); // the music of a run again
 
 		blocked = false;
 		Time.timeScale = 1f;

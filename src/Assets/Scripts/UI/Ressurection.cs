@@ -43,6 +43,7 @@ public class Ressurection : MonoBehaviour {
 
 	IEnumerator Timer(int duration)
 	{
+		speedUp = 0;
 		float delay = Time.unscaledTime + 0.5f;
 
 		while ( Time.unscaledTime <  delay )
@@ -51,7 +52,7 @@ public class Ressurection : MonoBehaviour {
 		}
 
 		slider.maxValue = duration;
-		float timeUntilBlink = Time.unscaledTime + duration*3/4;
+		float timeUntilBlink = Time.unscaledTime + duration*3/4f;
 		float timeUntilEnd = Time.unscaledTime + duration;
 				
 

@@ -34,7 +34,7 @@ public class ChangeMyMaterial : MonoBehaviour
                     for (int i = 0; i < myRendererDark.Length; i++)
                     {
                         var smats = myRendererDark[i].sharedMaterials;
-                        smats[MaterialIndex[i]] = darkBlue;
+                        smats[MaterialIndexDark[i]] = darkBlue;
                         myRendererDark[i].sharedMaterials = smats;
                     }
                 }
@@ -43,7 +43,7 @@ public class ChangeMyMaterial : MonoBehaviour
                     for (int i = 0; i < myRendererDark.Length; i++)
                     {
                         var smats = myRendererDark[i].sharedMaterials;
-                        smats[MaterialIndex[i]] = darkGreen;
+                        smats[MaterialIndexDark[i]] = darkGreen;
                         myRendererDark[i].sharedMaterials = smats;
                     }
                 }
@@ -52,7 +52,7 @@ public class ChangeMyMaterial : MonoBehaviour
                     for (int i = 0; i < myRendererDark.Length; i++)
                     {
                         var smats = myRendererDark[i].sharedMaterials;
-                        smats[MaterialIndex[i]] = darkRed;
+                        smats[MaterialIndexDark[i]] = darkRed;
                         myRendererDark[i].sharedMaterials = smats;
                     }
                 }
@@ -61,7 +61,7 @@ public class ChangeMyMaterial : MonoBehaviour
                     for (int i = 0; i < myRendererDark.Length; i++)
                     {
                         var smats = myRendererDark[i].sharedMaterials;
-                        smats[MaterialIndex[i]] = darkYellow;
+                        smats[MaterialIndexDark[i]] = darkYellow;
                         myRendererDark[i].sharedMaterials = smats;
                     }
                 }
