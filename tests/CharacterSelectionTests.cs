@@ -1,7 +1,7 @@
 using UnityEngine.Purchasing;
 using Xunit;
 
-// Job 7: the character selection, buying a character, through the host as a player plays it.
+// The character selection, buying a character, through the host as a player plays it.
 public class CharacterSelectionTests
 {
     [Fact]

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Jobs 9 and 10: the character lottery and the free coin gift.
+// The character lottery and the free coin gift.
 public class LotteryTests
 {
     // Boots to the menu with coins in the save data and opens the scene as the game-over buttons do.

@@ -5,7 +5,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
 
-// Jobs 15, 16, 17, 19 and 21: save data and statistics, languages, sound, social, credits and quit, from the menu.
+// Save data and statistics, languages, sound, social, credits and quit, from the menu.
 public class MenuTests
 {
     [Fact]

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 6 and 8: local multiplayer and its character selection.
+// Local multiplayer and its character selection.
 public class MultiplayerTests
 {
     static int Score(string shown, string name)

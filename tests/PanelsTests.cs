@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 3, 4 and 11: resurrection, pause and the game-over panels, in runs after the tutorial.
+// Resurrection, pause and the game-over panels, in runs after the tutorial.
 public class PanelsTests
 {
     // Boots with one game played (no tutorial) and coins in the save data.

@@ -4,7 +4,7 @@ using Floaties.Events;
 using UnityEngine;
 using Xunit;
 
-// Jobs 18 (the Brexit poll in the England world) and 20 (game controllers and input-method detection).
+// The Brexit poll in the England world, and game controllers and input-method detection.
 public class PollAndPadTests
 {
     [Fact]

@@ -4,7 +4,7 @@ using Floaties.Events;
 using UnityEngine;
 using Xunit;
 
-// Jobs 12 (quests), 13 (experience, levels, abilities) and 14 (debuffs).
+// Quests, experience, levels and abilities, and debuffs.
 public class ProgressTests
 {
     static DataManager Data { get { return Singleton<DataManager>.Instance; } }

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1 (start) and 2 (single-player run).
+// The start and the single-player run.
 public class StartAndRunTests
 {
     [Fact]

@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// Job 5: the tutorial on the first launch.
+// The tutorial on the first launch.
 public class TutorialTests
 {
     [Fact]
