@@ -18,7 +18,7 @@ public class PadController : Singleton<PadController>
     public PadController()
     {
         mPadNameHistory = new List<string>();
-        Dictionary<ControllerDescription, string> myDic = new Dictionary<ControllerDescription, string>()
+        mPADS = new Dictionary<ControllerDescription, string>()
         {
             {ControllerDescription.NvidiaController, "NVIDIA Corporation NVIDIA Controller v01"},
             {ControllerDescription.LogitechF710, "Controller (Wireless Gamepad F710}"},
@@ -34,7 +34,6 @@ public class PadController : Singleton<PadController>
             {ControllerDescription.RazerServal, "Razer Serval"},
             {ControllerDescription.Blank, String.Empty }
         };
-        mPADS = myDic;
     }
 
     static int mMAXCONTROLLERS = 4;

@@ -25,7 +25,7 @@ public class CoinPrizeManager : MonoBehaviour {
         setReminder = true;
 
         label.text = amount.ToString();
-        buttonLottery.gameObject.SetActive(Singleton<CoinManager>.Instance.CurrentBalance >= 100);
+        buttonLottery.gameObject.SetActive(Singleton<CoinManager>.Instance.CurrentBalance >= Config.CharacterSpinPrice);
 
         switch (giftsOpened) {
             case 1:

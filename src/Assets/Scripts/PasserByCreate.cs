@@ -21,7 +21,7 @@ public class PasserByCreate : MonoBehaviour
     {
         if (Config.mode != GameDomain.Multiplayer)
         {
-            GameObject passer = Instantiate(passerPrefab, new Vector3(-50f, 1f, 2f), Quaternion.identity) as GameObject;
+            GameObject passer = Instantiate(passerPrefab, new Vector3(-50f, 1f, 2f), Quaternion.identity);
             PasserBy pb = passer.AddComponent<PasserBy>();
             pb.heightRange = heightRange;
             pb.distanceRange = distanceRange;

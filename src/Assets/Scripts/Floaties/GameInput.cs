@@ -79,7 +79,7 @@ public class GameInput : Singleton<GameInput> {
 
         if (Input.GetMouseButton(0) && !IsPointerOverGameObject(-1)) {
             input.value = 1;
-            input.position = (Vector2) (Camera.main != null ? Camera.main.ScreenToViewportPoint(Input.mousePosition) : Vector3.zero);
+            input.position = Camera.main != null ? Camera.main.ScreenToViewportPoint(Input.mousePosition) : Vector3.zero;
         }
 
         if (Input.GetButton("Submit")) {
@@ -110,22 +110,22 @@ public class GameInput : Singleton<GameInput> {
 
                     if (t.x <= .5f && t.y > .5f) {
                         input1.value = 1;
-                        input1.position = (Vector2) t;
+                        input1.position = t;
                     }
 
                     if (t.x <= .5f && t.y <= .5f) {
                         input2.value = 1;
-                        input2.position = (Vector2) t;
+                        input2.position = t;
                     }
 
                     if (t.x > .5f && t.y > .5f) {
                         input3.value = 1;
-                        input3.position = (Vector2) t;
+                        input3.position = t;
                     }
 
                     if (t.x > .5f && t.y <= .5f) {
                         input4.value = 1;
-                        input4.position = (Vector2) t;
+                        input4.position = t;
                     }
                 }
             }

@@ -29,7 +29,7 @@ public class Carousel : MonoBehaviour
     {
         float angle = (index * 360f) / numberOfPlatforms;
         Vector3 position = Quaternion.AngleAxis(angle, Vector3.up) * offset;
-        GameObject stand = Instantiate(placePrefab, position, Quaternion.identity) as GameObject;
+        GameObject stand = Instantiate(placePrefab, position, Quaternion.identity);
         stand.name = "Stand" + index;
         stand.transform.SetParent(transform, false);
         stand.transform.localRotation = Quaternion.Euler(tiltAngle, 0, 0);

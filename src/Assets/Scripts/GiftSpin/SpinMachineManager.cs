@@ -58,11 +58,9 @@ public class SpinMachineManager : MonoBehaviour {
 			int[] value = { 50, 75, 125, 150, 200 };
 
 			int percentage = Random.Range (1, 100);
-			int sum = 0;
 
 			for (int i = 0; i < probabilityTiers.Length; i++) {
-				sum = probabilityTiers [i];
-				if (sum > percentage || i == probabilityTiers.Length - 1) {
+				if (probabilityTiers [i] > percentage || i == probabilityTiers.Length - 1) {
 					amount = value [i] + Random.Range (-1, 3) * 10 + Random.Range (0, 9); // So amount is different
 					break;
 				}

@@ -124,7 +124,7 @@ public class MainController : MonoBehaviour {
 
     public void LoadAllComponents()
     {
-        if ((int)Config.mode == (int)GameDomain.NotSet)
+        if (Config.mode == GameDomain.NotSet)
         {
 			if (Singleton<DataManager> .Instance.statsSingleplayer.gamesPlayed == 0)
             {

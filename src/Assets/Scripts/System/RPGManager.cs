@@ -83,8 +83,8 @@ public class RPGManager : Singleton<RPGManager>
         }
 
         AbilityDescription abilityDesc = new AbilityDescription();
-        abilityDesc.category = (AbilityCategory)(int)Enum.Parse(typeof(AbilityCategory), (string)CSVdata[abilityID]["category"]);
-        abilityDesc.upgrading = (AbilityUpgrading)(int)Enum.Parse(typeof(AbilityUpgrading), (string)CSVdata[abilityID]["upgrading"]);
+        abilityDesc.category = (AbilityCategory)Enum.Parse(typeof(AbilityCategory), (string)CSVdata[abilityID]["category"]);
+        abilityDesc.upgrading = (AbilityUpgrading)Enum.Parse(typeof(AbilityUpgrading), (string)CSVdata[abilityID]["upgrading"]);
 
         float[] tempLVL = {
             Convert.ToSingle(CSVdata[abilityID]["#LVL1"]), Convert.ToSingle(CSVdata[abilityID]["#LVL2"]), Convert.ToSingle(CSVdata[abilityID]["#LVL3"]),

@@ -73,7 +73,7 @@ public class QuestPanel : MonoBehaviour {
 	
 	public void UpdateAmount(float amount)
 	{
-		fill.fillAmount = (float)amount/(float)max;
+		fill.fillAmount = amount/(float)max;
 
 		descriptionText.text = description + "  " + Mathf.Floor(amount) + "/" + max;
 	}
