@@ -7,16 +7,16 @@ public class GetRGBFromPlayer : MonoBehaviour {
         ColorCorrectionCurves ccc = GetComponent<ColorCorrectionCurves>();
         ColourCorrectionSetup[] allSetups = FindObjectsOfType<ColourCorrectionSetup>();
 
-        ColourCorrectionSetup players = allSetups[0];
+        ColourCorrectionSetup setup = allSetups[0];
 
         for(int i = 0; i < allSetups.Length; i++){
             if (allSetups[i].transform.parent && allSetups[i].transform.parent.name.Contains("1"))
-                players = allSetups[i];
+                setup = allSetups[i];
         }
 
-        ccc.redChannel = players.redChannel;
-        ccc.greenChannel = players.greenChannel;
-        ccc.blueChannel = players.blueChannel;
-        ccc.saturation = players.saturation;
+        ccc.redChannel = setup.redChannel;
+        ccc.greenChannel = setup.greenChannel;
+        ccc.blueChannel = setup.blueChannel;
+        ccc.saturation = setup.saturation;
 	}
 }

@@ -39,9 +39,9 @@ public class MusicSource : Singleton<MusicSource> {
         source = GetComponent<AudioSource>();
 
         EncryptedPlayerPrefs.InitializeKeys();
-        int chooser = EncryptedPlayerPrefs.GetInt("lastCharacter", 0);
+        int lastCharacter = EncryptedPlayerPrefs.GetInt("lastCharacter", 0);
         
-        if (chooser >= 40 && chooser <= 44)
+        if (lastCharacter >= 40 && lastCharacter <= 44)
         {
             source.clip = trackEngland;
             source.Play();

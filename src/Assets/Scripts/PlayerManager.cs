@@ -178,16 +178,16 @@ public partial class PlayerManager : MonoBehaviour
                     coinMult.manager = this;
                     break;
                 case AbilityCategory.everythingRainbow:
-                    ItemChanger IChanger = gameObject.AddComponent<ItemChanger>();
-                    IChanger.changesItemTo = ItemType.Rainbow;
-                    IChanger.triggerCount = (int) abilityDescription.triggerAmount;
-                    IChanger.duration = (int) abilityDescription.duration;
+                    ItemChanger rainbowChanger = gameObject.AddComponent<ItemChanger>();
+                    rainbowChanger.changesItemTo = ItemType.Rainbow;
+                    rainbowChanger.triggerCount = (int) abilityDescription.triggerAmount;
+                    rainbowChanger.duration = (int) abilityDescription.duration;
                     break;
                 case AbilityCategory.everythingCoin:
-                    ItemChanger IChanger2 = gameObject.AddComponent<ItemChanger>();
-                    IChanger2.changesItemTo = ItemType.Coin;
-                    IChanger2.triggerCount = (int) abilityDescription.triggerAmount;
-                    IChanger2.duration = (int) abilityDescription.duration;
+                    ItemChanger coinChanger = gameObject.AddComponent<ItemChanger>();
+                    coinChanger.changesItemTo = ItemType.Coin;
+                    coinChanger.triggerCount = (int) abilityDescription.triggerAmount;
+                    coinChanger.duration = (int) abilityDescription.duration;
                     break;
                 case AbilityCategory.coinForClone:
                     CoinForCrash CFCrash = gameObject.AddComponent<CoinForCrash>();

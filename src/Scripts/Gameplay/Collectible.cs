@@ -109,8 +109,8 @@ public class Collectible : PoolableObject
     {
         if (hasColour)
         {
-            MeshRenderer mod = GetComponentInChildren<MeshRenderer>();
-            Material[] mats = mod.sharedMaterials;
+            MeshRenderer meshRenderer = GetComponentInChildren<MeshRenderer>();
+            Material[] mats = meshRenderer.sharedMaterials;
 
             switch (colour)
             {
@@ -133,7 +133,7 @@ public class Collectible : PoolableObject
                     break;
             }
 
-            mod.sharedMaterials = mats;
+            meshRenderer.sharedMaterials = mats;
             GetComponentInChildren<SetScale>().Set();
         }
     }

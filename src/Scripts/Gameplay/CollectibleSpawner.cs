@@ -38,9 +38,9 @@ public class CollectibleSpawner : MonoBehaviour
     {
         if (Config.mode == GameDomain.Multiplayer)
         {
-            SpawnPattern[] SpawnPatterns1 = gameObject.GetComponentsInChildren<SpawnPattern>();
-            for (int i = 0; i < SpawnPatterns1.Length; i++)
-                Destroy(SpawnPatterns1[i].gameObject);
+            SpawnPattern[] childPatterns = gameObject.GetComponentsInChildren<SpawnPattern>();
+            for (int i = 0; i < childPatterns.Length; i++)
+                Destroy(childPatterns[i].gameObject);
             probabilityRainbow = 0;
             probabilityPowerup = 0;
 

@@ -32,13 +32,13 @@ public class SceneTransitions : MonoBehaviour
 				{
 					string animPrefab = (string)CSV[i]["prefab"];
 
-					var coinCharacter = Instantiate(Resources.Load("Characters/" + animPrefab)) as GameObject;
-					coinCharacter.transform.position = new Vector3(-0.4f,-0.2f,-7);
-					coinCharacter.transform.rotation = Quaternion.Euler(0, 210, 0);
+					var animCharacter = Instantiate(Resources.Load("Characters/" + animPrefab)) as GameObject;
+					animCharacter.transform.position = new Vector3(-0.4f,-0.2f,-7);
+					animCharacter.transform.rotation = Quaternion.Euler(0, 210, 0);
 					// Setting the current CollectibleList in the animation
-					CollectibleList.Instance = coinCharacter.GetComponent<CollectibleList>();
-					Collectible coinCollectible = Instantiate(CollectibleList.Instance.typePrefab[ItemType.Expander]);
-					coinCollectible.transform.position = new Vector3(1.4f, -0.5f, -6);
+					CollectibleList.Instance = animCharacter.GetComponent<CollectibleList>();
+					Collectible animCollectible = Instantiate(CollectibleList.Instance.typePrefab[ItemType.Expander]);
+					animCollectible.transform.position = new Vector3(1.4f, -0.5f, -6);
 
 					Singleton<MusicSource>.Instance.WorldLoaded((string)CSV[i]["environment"]);
 					break;

@@ -130,14 +130,14 @@ public class LotteryControls : MonoBehaviour {
 
 		newID = drawnCharacter.ID;
 
-		GameObject newChar2 = Instantiate (Resources.Load ("Characters/" + drawnCharacter.Prefab)) as GameObject;
-		Vector3 scale = newChar2.transform.localScale;
-		newChar2.transform.SetParent (prizeSlot);
+		GameObject prizeCharacter = Instantiate (Resources.Load ("Characters/" + drawnCharacter.Prefab)) as GameObject;
+		Vector3 scale = prizeCharacter.transform.localScale;
+		prizeCharacter.transform.SetParent (prizeSlot);
 
-		float sizeMagicNumber = newChar2.GetComponent<Character> ().size;
-		newChar2.transform.localScale = sizeMagicNumber > 0.7f ? 0.7f * scale / sizeMagicNumber : scale;
-		newChar2.transform.localPosition = Vector3.zero;
-		newChar2.transform.Rotate (0, 40, 0);
+		float sizeMagicNumber = prizeCharacter.GetComponent<Character> ().size;
+		prizeCharacter.transform.localScale = sizeMagicNumber > 0.7f ? 0.7f * scale / sizeMagicNumber : scale;
+		prizeCharacter.transform.localPosition = Vector3.zero;
+		prizeCharacter.transform.Rotate (0, 40, 0);
 
 		AudioSource asrc = GetComponent<AudioSource> ();
 

@@ -170,8 +170,8 @@ public class QuestManager : Singleton<QuestManager>
         // Need to register when obstacle is overpassed
         if (quest != null && quest.task == QuestTask.EvadeObstacles)
         {
-            CountObstacles counter = FindObjectOfType<CountObstacles>();
-            counter.ObstaclePassed = ObstaclePassed;
+            CountObstacles obstacleCounter = FindObjectOfType<CountObstacles>();
+            obstacleCounter.ObstaclePassed = ObstaclePassed;
         }
     }
 
@@ -179,8 +179,8 @@ public class QuestManager : Singleton<QuestManager>
     {
         if(Config.mode == GameDomain.Singleplayer) // Quests can be played only in Singleplayer mode
         {
-            int plt = PlayerPrefs.GetInt("TQuest", 0);
-            if (plt == 0)// unwatched Quest tutorial
+            int tutorialShown = PlayerPrefs.GetInt("TQuest", 0);
+            if (tutorialShown == 0)// unwatched Quest tutorial
             {
                 if (DataManager.Instance.statsSingleplayer.gamesPlayed >= 3 && DataManager.Instance.statsSingleplayer.bestScore >= 20)
                 {
@@ -205,8 +205,8 @@ public class QuestManager : Singleton<QuestManager>
                 // Need to register when obstacle is overpassed
                 if (quest != null && quest.task == QuestTask.EvadeObstacles)
                 {
-                    CountObstacles counter = FindObjectOfType<CountObstacles>();
-                    counter.ObstaclePassed = ObstaclePassed;
+                    CountObstacles obstacleCounter = FindObjectOfType<CountObstacles>();
+                    obstacleCounter.ObstaclePassed = ObstaclePassed;
                 }
             }
         }
@@ -238,8 +238,8 @@ public class QuestManager : Singleton<QuestManager>
         panel.UpdateAmount(counter);
         if (CheckFulfilled())
         {
-            CountObstacles counter = FindObjectOfType<CountObstacles>();
-            counter.ObstaclePassed = null;
+            CountObstacles obstacleCounter = FindObjectOfType<CountObstacles>();
+            obstacleCounter.ObstaclePassed = null;
         }
     }
 

@@ -6,16 +6,16 @@ public class Fish : MyDebuff
 
     public override void ActivateDebuff()
     {
-        StartSnow();
-        StartCoroutine(DelayedMethod(StopSnow, 5f));
+        StartFish();
+        StartCoroutine(DelayedMethod(StopFish, 5f));
     }
 
-    private void StopSnow()
+    private void StopFish()
     {
         active = false;
     }
 
-    private void StartSnow()
+    private void StartFish()
     {
         active = true;
         fish[Random.Range(0, fish.Length)].Play();
