@@ -48,7 +48,7 @@ static class Play
         SetStatic(typeof(InputVariant), "m_State", InputMethod.TOUCH);
     }
 
-    static void SetStatic(Type type, string field, object value)
+    public static void SetStatic(Type type, string field, object value)
     {
         type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
     }

@@ -36,7 +36,7 @@ public class ProgressTests
 
         // A new quest comes from the whole of its difficulty (IDs 3-5), but for the one completed last.
         QuestManager.Instance.questsDone = 5;
-        typeof(QuestManager).GetField("lastQuestID", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 4);
+        Play.SetStatic(typeof(QuestManager), "lastQuestID", 4);
         Assert.Equal(new[] { 3, 5 }, Enumerable.Range(0, 30).Select(i => QuestManager.Instance.GetQuest().ID).Distinct().OrderBy(i => i));
     }
 
